@@ -1,0 +1,13 @@
+namespace ZenlaRen.Diagram.Links
+{
+    using ZenlaRen.Diagram;
+
+    internal class NLinkSimpleLine : NLinkBase
+    {
+        #region Construction
+        public NLinkSimpleLine()
+        {
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,127 @@
+using System.ComponentModel;
+using System.Drawing;
+using System.Drawing.Drawing2D;
+using System.Windows.Forms;
+
+using ZenlaRen.Graphics2D;
+using ZenlaRen.Diagram.Links;
+
+namespace ZenlaRen.Diagram
+{
+	public enum BridgeStyle
+	{
+		/// <summary>
+		/// No bridge
+		/// </summary>
+		None,
+
+		/// <summary>
+		/// Bridge in form of arc
+		/// </summary>
+		Arc,
+
+		/// <summary>
+		/// Bridge in form of roof
+		/// </summary>
+		Roof,
+
+		/// <summary>
+		/// Tiny rectangle bridge
+		/// </summary>
+		SemiRectangle,
+
+		/// <summary>
+		/// Violation of link lines.
+		/// </summary>
+		Break
+	}
+
+	public partial class NDocument : Component
+	{
+		/// <summary>
+		/// Links are refreshed only when bridges are switched off. Switching them on marks the
+		/// document modified without refreshing.
+		/// </summary>
+		public bool BridgesEnabled
+		{
+			get
+			{
+				return m_BridgesEnabled;
+			}
+			set
+			{
+				if (value == m_BridgesEnabled)
+					return;
+
+				m_BridgesEnabled = value;
+
+				// Refreshing here lets links drop the bridges they already drew.
+				if (value == false)
+					NotifyAllLinks();
+
+				SetDocumentModified(true);
+			}
+		}
+		
+		public BridgeStyle BridgeStyle
+		{
+			get 
+			{
+				return m_BridgeStyle;
+			}
+			set 
+			{
+				if (value == m_BridgeStyle)
+					return;
+
+				m_BridgeStyle = value;
+
+				NotifyAllLinks();
+
+				SetDocumentModified(true);
+
+			}
+		}
+		
+		public Size BridgeLength
+		{
+			get
+			{
+				return m_BridgeLength;
+			}
+			set
+			{
+				if (value == m_BridgeLength)
+					return;
+
+				m_BridgeLength = value;
+				
+				// A negative width still stores the value and marks the document modified, but
+				// does not refresh the links.
+				if (m_BridgeLength.Width >= 0)
+					NotifyAllLinks();
+					
+				SetDocumentModified(true);
+			}
+		}
+		
+		public bool AreBridgesIgnorableWhileSnapping
+		{
+			get
+			{
+				return m_IgnoreBridgesWhileSnapping;
+			}
+			set
+			{
+				// The document is marked modified only, because this setting does not change how
+				// links are drawn.
+				if (value == m_IgnoreBridgesWhileSnapping)
+					return;
+
+				m_IgnoreBridgesWhileSnapping = value;
+
+				SetDocumentModified(true);
+			}
+		}	
+	}
+}

@@ -1,0 +1,38 @@
+using System;
+
+
+namespace ZenlaRen.Diagram
+{
+	/// <summary>
+	/// Provides data for the LineLinkStyleChange event of NDocument
+	/// </summary>
+	/// <seealso cref="NDocument"/>
+	public class NLineLinkChangeEventArgs : EventArgs
+	{
+		// Id of link, which caused event
+		private Guid m_Id;
+
+		/// <summary>
+		/// Creates new instance of NLineLinkChangeEventArgs using specified values
+		/// </summary>
+		/// <param name="linkId">id of link, which caused the event</param> 
+		public NLineLinkChangeEventArgs(Guid linkId) : base()
+		{
+			// The link id is fixed at construction and exposed read-only.
+			m_Id = linkId;
+		}
+		/// <summary>
+		/// Id of link, which caused event
+		/// </summary>
+		public Guid LinkId
+		{
+			get{ return m_Id;}
+		}
+	}
+
+	/// <summary>
+	/// Handler prototype for LineLinkStyleChange event
+	/// </summary>
+	public delegate void LineLinkChangeEventHandler(NDocument document, 
+		NLineLinkChangeEventArgs args);
+}
