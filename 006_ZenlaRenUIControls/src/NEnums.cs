@@ -101,6 +101,14 @@ namespace ZenlaRen.UIControls
 		RightIndent = 1 << 6,
 		TopIndent = 1 << 7,
 		BottomIndent = 1 << 8,
+		Origin = 1 << 9,
+		RangeMinPosition = 1 << 10,
+		RangeMaxPosition = 1 << 11,
+		// short names of the margin changes, as the diagram's page reads them
+		Left = LeftMargin,
+		Right = RightMargin,
+		Top = TopMargin,
+		Bottom = BottomMargin,
 	}
 
 	public enum TabAlign : int
