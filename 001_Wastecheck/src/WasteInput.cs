@@ -76,7 +76,9 @@ namespace Wastecheck
         this.chkNotUsed, this.chkCollectedWith, this.txtNonApplicable, this.lblCollectedWith });
       this.grpBox.Dock = System.Windows.Forms.DockStyle.Fill;
       this.grpBox.Font = new System.Drawing.Font("Microsoft Sans Serif", 9F, System.Drawing.FontStyle.Bold);
+      this.grpBox.Location = new System.Drawing.Point(0, 0);
       this.grpBox.Name = "grpBox";
+      this.grpBox.Size = new System.Drawing.Size(248, 208);
       this.grpBox.TabIndex = 0;
       this.grpBox.TabStop = false;
       this.grpBox.Text = "Title";
@@ -175,12 +177,12 @@ namespace Wastecheck
       this.txtNonApplicable.Font = small;
       this.txtNonApplicable.Location = new System.Drawing.Point(72, 168);
       this.txtNonApplicable.Name = "txtNonApplicable";
-      this.txtNonApplicable.Size = new System.Drawing.Size(80, 20);
+      this.txtNonApplicable.Size = new System.Drawing.Size(72, 20);
       this.txtNonApplicable.TabIndex = 8;
       this.txtNonApplicable.TextChanged += new System.EventHandler(this.txtNonApplicable_TextChanged);
       this.lblCollectedWith.AutoSize = true;
       this.lblCollectedWith.Font = small;
-      this.lblCollectedWith.Location = new System.Drawing.Point(155, 171);
+      this.lblCollectedWith.Location = new System.Drawing.Point(147, 171);
       this.lblCollectedWith.Text = "mitgesammelt";
       // 
       // warningBox
