@@ -115,7 +115,7 @@ namespace Obrotro.Reporting
 
 				String args = s.Substring(begin, end-begin); // Split away the "(" and ")".
 
-				return args.Split(new char[]{','});
+				return (s.Substring(0, begin-1) + "," + args).Split(new char[]{','});
 			}
 			String OnInsertText(String name)
 			{
