@@ -9,7 +9,8 @@ namespace ZenlaRen.UIControls.CommandBars
 	// ---------------------------------
 	/// <summary>
 	/// One row of a command bar: its tool bars side by side, the row as high as its highest
-	/// visible tool bar (in a vertical row: stacked and as wide as the widest).
+	/// visible tool bar (in a vertical row: stacked and as wide as the widest). The visible rows
+	/// stand below each other in the order of the bar's controls, as wide as the bar.
 	/// </summary>
 	[ToolboxItem(false)]
 	public class NCommandBarRow : Control
@@ -18,6 +19,7 @@ namespace ZenlaRen.UIControls.CommandBars
 		// fields
 		// ---------------
 		internal RowLayout	m_Layout;
+		private Control		m_Owner;			// parent whose layout stacks the rows
 
 		// ---------------
 		// constructor
@@ -25,7 +27,6 @@ namespace ZenlaRen.UIControls.CommandBars
 		public NCommandBarRow()
 		{
 			m_Layout = RowLayout.Horizontal;
-			this.Dock = DockStyle.Top;
 			this.Height = 0;
 		}
 
@@ -80,9 +81,40 @@ namespace ZenlaRen.UIControls.CommandBars
 				bar.UpdateHeight();
 		}
 
+		private static void StackRows( Control owner )
+		{
+			int	iTop = 0;
+			foreach( Control c in owner.Controls )
+			{
+				if( c is NCommandBarRow && c.Visible )
+				{
+					c.SetBounds( 0, iTop, owner.ClientSize.Width, c.Height );
+					iTop += c.Height;
+				}
+			}
+		}
+
+		private static void Owner_Layout( object sender, LayoutEventArgs e )
+		{
+			StackRows( (Control) sender );
+		}
+
 		// ---------------
 		// overrides
 		// ---------------
+		protected override void OnParentChanged( EventArgs e )
+		{
+			if( m_Owner != null )
+				m_Owner.Layout -= new LayoutEventHandler( Owner_Layout );
+			m_Owner = this.Parent;
+			if( m_Owner != null )
+			{
+				m_Owner.Layout += new LayoutEventHandler( Owner_Layout );
+				StackRows( m_Owner );
+			}
+			base.OnParentChanged( e );
+		}
+
 		protected override void OnControlAdded( ControlEventArgs e )
 		{
 			base.OnControlAdded( e );

@@ -41,6 +41,8 @@ namespace ZenlaRen.UIControls.TabControl
 
 			m_ButtonsPanel = new Panel();
 			m_ButtonsPanel.Parent = this;
+			// the strip may run on below the buttons
+			m_ButtonsPanel.BringToFront();
 
 			m_ButtonScrollLeft = new NTabButton( TabButtonStyle.LeftScroll );
 			m_ButtonScrollLeft.Click += new EventHandler( ButtonScrollLeft_Click );
