@@ -34,6 +34,16 @@ namespace Obrotro.Reporting
         /// <summary>
         /// Report template
         /// </summary>
-		XREP
+		XREP,
+
+        /// <summary>
+        /// Text which can be previewed
+        /// </summary>
+		PreviewableText,
+
+        /// <summary>
+        /// Printable document
+        /// </summary>
+		Printable
 	}
 }

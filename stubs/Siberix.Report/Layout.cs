@@ -155,8 +155,7 @@ namespace Siberix.Report
 		/// <summary>The style of the nearest element (this or above) that names one.</summary>
 		public Style For(XElement e)
 		{
-			XElement named = e.AncestorsAndSelf().FirstOrDefault(a => a.Attribute("Style") != null && a.Name.LocalName != "Left"
-				&& a.Name.LocalName != "Right" && a.Name.LocalName != "Top" && a.Name.LocalName != "Bottom");
+			XElement named = e.AncestorsAndSelf().FirstOrDefault(a => a.Attribute("Style") != null);
 			return named == null ? Default : Named((string)named.Attribute("Style"), Default);
 		}
 	}
