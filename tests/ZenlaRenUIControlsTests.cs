@@ -181,6 +181,27 @@ namespace Wastecheck.Tests
 			Assert.NotNull(bar.GetToolBar("Standard"));
 		}
 
+		[Fact]
+		public void PenPopupItem_DrawsItsDashStyleAcrossTheItem()
+		{
+			NPopupMenu menu = new NPopupMenu();
+			NPenPopupItem item = new NPenPopupItem();
+			item.Param = System.Drawing.Drawing2D.DashStyle.Dash;
+			menu.AddItem(item);
+			Assert.Equal(new Size(8 * SystemInformation.MenuCheckSize.Width, SystemInformation.MenuHeight + 2), item.Bounds.Size);
+
+			using (Bitmap bmp = new Bitmap(menu.Width, menu.Height))
+			{
+				menu.DrawToBitmap(bmp, new Rectangle(0, 0, menu.Width, menu.Height));
+				int y = item.Bounds.Top + item.Bounds.Height / 2, ink = 0, gaps = 0;
+				for (int x = SystemInformation.MenuCheckSize.Width + 12; x < item.Bounds.Right - 12; x++)
+				{
+					if (bmp.GetPixel(x, y).GetBrightness() < 0.5f) ink++; else gaps++;
+				}
+				Assert.True(ink > 0 && gaps > 0);
+			}
+		}
+
 		class TypingUpDown : NMeasurementNumericUpDown
 		{
 			public void Type(string text)
