@@ -532,7 +532,7 @@ namespace ZenlaRen.Diagram
                         // The result is truncated and kept at least 1; for example, width 3 with
                         // factor 0.3 gives 1.
                         nShapeNode.Border.Width = Math.Max((int)(nSrcNode.Border.Width * factor), 1);
-                        if (nShapeNode.Border.Pattern != NDashStyle.Solid)
+                        if (nShapeNode.Border.Pattern != LinePattern.Solid)
                         {
                             // The dash factor is scaled from its current value, so it builds up
                             // over calls and can truncate to 0.

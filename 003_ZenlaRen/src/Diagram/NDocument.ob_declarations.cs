@@ -301,7 +301,11 @@ namespace ZenlaRen.Diagram
 		/// <summary>
 		/// Export area, defined by rectangle
 		/// </summary>
-		CustomRectangle
+		CustomRectangle,
+		/// <summary>
+		/// Same as EntireDocument
+		/// </summary>
+		Everything = EntireDocument
 	}
 
 	/// <summary>

@@ -7,7 +7,7 @@ using System.Drawing.Printing;
 using System.Drawing.Imaging;
 using System.Collections;
 using ZenlaRen.Diagram;
-using ZenlaRen.Diagram.History;
+using ZenlaRen.History;
 using ZenlaRen.Diagram.VisualInterface;
 using ZenlaRen.Utility;
 using ZenlaRen.GraphicsCore;

@@ -49,7 +49,7 @@ namespace ZenlaRen.Diagram.Format
 		//
 		public void AlignToGrid(NDocument document)
 		{
-			ArrayList selected = document.m_Selection.GetSelected(NVisualObject.VisualObjectMask.Node);
+			ArrayList selected = document.m_Selection.GetSelected(VisualObjectMask.Node);
 
 			// The batch groups every node move into one undo step. EnforceBoundsMode runs only
 			// after the batch is closed.
@@ -77,8 +77,8 @@ namespace ZenlaRen.Diagram.Format
 		//
 		public void AlignLefts(NDocument document)
 		{
-			ArrayList selectedNodes = document.m_Selection.GetSelected(NVisualObject.VisualObjectMask.Node);
-			NNode lastNode = (NNode)document.m_Selection.GetLastSelected(NVisualObject.VisualObjectMask.Node);
+			ArrayList selectedNodes = document.m_Selection.GetSelected(VisualObjectMask.Node);
+			NNode lastNode = (NNode)document.m_Selection.GetLastSelected(VisualObjectMask.Node);
 
 			if(selectedNodes.Count < 2)
 			{
@@ -105,8 +105,8 @@ namespace ZenlaRen.Diagram.Format
 		//
 		public void AlignRights(NDocument document)
 		{
-			ArrayList selectedNodes = document.m_Selection.GetSelected(NVisualObject.VisualObjectMask.Node);
-			NNode lastNode = (NNode)document.m_Selection.GetLastSelected(NVisualObject.VisualObjectMask.Node);
+			ArrayList selectedNodes = document.m_Selection.GetSelected(VisualObjectMask.Node);
+			NNode lastNode = (NNode)document.m_Selection.GetLastSelected(VisualObjectMask.Node);
 
 			if(selectedNodes.Count < 2)
 			{
@@ -134,8 +134,8 @@ namespace ZenlaRen.Diagram.Format
 		//
 		public void AlignTops(NDocument document)
 		{
-			ArrayList selectedNodes = document.m_Selection.GetSelected(NVisualObject.VisualObjectMask.Node);
-			NNode lastNode = (NNode)document.m_Selection.GetLastSelected(NVisualObject.VisualObjectMask.Node);
+			ArrayList selectedNodes = document.m_Selection.GetSelected(VisualObjectMask.Node);
+			NNode lastNode = (NNode)document.m_Selection.GetLastSelected(VisualObjectMask.Node);
 
 			if(selectedNodes.Count < 2)
 			{
@@ -160,8 +160,8 @@ namespace ZenlaRen.Diagram.Format
 		//
 		public void AlignBottoms(NDocument document)
 		{
-			ArrayList selectedNodes = document.m_Selection.GetSelected(NVisualObject.VisualObjectMask.Node);
-			NNode lastNode = (NNode)document.m_Selection.GetLastSelected(NVisualObject.VisualObjectMask.Node);
+			ArrayList selectedNodes = document.m_Selection.GetSelected(VisualObjectMask.Node);
+			NNode lastNode = (NNode)document.m_Selection.GetLastSelected(VisualObjectMask.Node);
 
 			if(selectedNodes.Count < 2)
 			{
@@ -189,8 +189,8 @@ namespace ZenlaRen.Diagram.Format
 		//
 		public void AlignCenters(NDocument document)
 		{
-			ArrayList selectedNodes = document.m_Selection.GetSelected(NVisualObject.VisualObjectMask.Node);
-			NNode lastNode = (NNode)document.m_Selection.GetLastSelected(NVisualObject.VisualObjectMask.Node);
+			ArrayList selectedNodes = document.m_Selection.GetSelected(VisualObjectMask.Node);
+			NNode lastNode = (NNode)document.m_Selection.GetLastSelected(VisualObjectMask.Node);
 
 			if(selectedNodes.Count < 2)
 			{
@@ -220,8 +220,8 @@ namespace ZenlaRen.Diagram.Format
 		//
 		public void AlignMiddles(NDocument document)
 		{
-			ArrayList selectedNodes = document.m_Selection.GetSelected(NVisualObject.VisualObjectMask.Node);
-			NNode lastNode = (NNode)document.m_Selection.GetLastSelected(NVisualObject.VisualObjectMask.Node);
+			ArrayList selectedNodes = document.m_Selection.GetSelected(VisualObjectMask.Node);
+			NNode lastNode = (NNode)document.m_Selection.GetLastSelected(VisualObjectMask.Node);
 			if(selectedNodes.Count < 2)
 			{
 				return;
@@ -250,7 +250,7 @@ namespace ZenlaRen.Diagram.Format
 		//
 		public void SizeToGrid(NDocument document)
 		{
-			ArrayList selectedNodes = document.m_Selection.GetSelected(NVisualObject.VisualObjectMask.Node);
+			ArrayList selectedNodes = document.m_Selection.GetSelected(VisualObjectMask.Node);
 
 			document.m_History.StartBatch(NDocumentHistory.s_sSizeToGrid);
 			NGrid grid = document.Grid;
@@ -293,8 +293,8 @@ namespace ZenlaRen.Diagram.Format
 		//
 		public void MakeSameWidth(NDocument document)
 		{
-			ArrayList selectedNodes = document.m_Selection.GetSelected(NVisualObject.VisualObjectMask.Node);
-			NNode lastNode = (NNode)document.m_Selection.GetLastSelected(NVisualObject.VisualObjectMask.Node);
+			ArrayList selectedNodes = document.m_Selection.GetSelected(VisualObjectMask.Node);
+			NNode lastNode = (NNode)document.m_Selection.GetLastSelected(VisualObjectMask.Node);
 			if(selectedNodes.Count < 2)
 			{
 				return;
@@ -319,8 +319,8 @@ namespace ZenlaRen.Diagram.Format
 		//
 		public void MakeSameHeight(NDocument document)
 		{
-			ArrayList selectedNodes = document.m_Selection.GetSelected(NVisualObject.VisualObjectMask.Node);
-			NNode lastNode = (NNode)document.m_Selection.GetLastSelected(NVisualObject.VisualObjectMask.Node);
+			ArrayList selectedNodes = document.m_Selection.GetSelected(VisualObjectMask.Node);
+			NNode lastNode = (NNode)document.m_Selection.GetLastSelected(VisualObjectMask.Node);
 			if(selectedNodes.Count < 2)
 			{
 				return;
@@ -343,8 +343,8 @@ namespace ZenlaRen.Diagram.Format
 		//
 		public void MakeSameSize(NDocument document)
 		{
-			ArrayList selectedNodes = document.m_Selection.GetSelected(NVisualObject.VisualObjectMask.Node);
-			NNode lastNode = (NNode)document.m_Selection.GetLastSelected(NVisualObject.VisualObjectMask.Node);
+			ArrayList selectedNodes = document.m_Selection.GetSelected(VisualObjectMask.Node);
+			NNode lastNode = (NNode)document.m_Selection.GetLastSelected(VisualObjectMask.Node);
 			if(selectedNodes.Count < 2)
 			{
 				return;
@@ -371,7 +371,7 @@ namespace ZenlaRen.Diagram.Format
 		//
 		public void MakeHorizontalSpacingEqual(NDocument document)
 		{
-			ArrayList selectedNodes = document.m_Selection.GetSelected(NVisualObject.VisualObjectMask.Node);
+			ArrayList selectedNodes = document.m_Selection.GetSelected(VisualObjectMask.Node);
 			// Fewer than three nodes leave no middle gap to even out.
 			if(selectedNodes.Count < 3)
 			{
@@ -431,8 +431,8 @@ namespace ZenlaRen.Diagram.Format
 		//
 		public void IncreaseHorizontalSpacing(NDocument document)
 		{
-			ArrayList selectedNodes = document.m_Selection.GetSelected(NVisualObject.VisualObjectMask.Node);
-			NNode lastNode = (NNode)document.m_Selection.GetLastSelected(NVisualObject.VisualObjectMask.Node);
+			ArrayList selectedNodes = document.m_Selection.GetSelected(VisualObjectMask.Node);
+			NNode lastNode = (NNode)document.m_Selection.GetLastSelected(VisualObjectMask.Node);
 			if(selectedNodes.Count < 2)
 			{
 				return;
@@ -506,8 +506,8 @@ namespace ZenlaRen.Diagram.Format
 		//
 		public void DecreaseHorizontalSpacing(NDocument document)
 		{
-			ArrayList selectedNodes = document.m_Selection.GetSelected(NVisualObject.VisualObjectMask.Node);
-			NNode lastNode = (NNode)document.m_Selection.GetLastSelected(NVisualObject.VisualObjectMask.Node);
+			ArrayList selectedNodes = document.m_Selection.GetSelected(VisualObjectMask.Node);
+			NNode lastNode = (NNode)document.m_Selection.GetLastSelected(VisualObjectMask.Node);
 			if(selectedNodes.Count < 2)
 			{
 				return;
@@ -580,8 +580,8 @@ namespace ZenlaRen.Diagram.Format
 		//
 		public void RemoveHorizontalSpacing(NDocument document)
 		{
-			ArrayList selectedNodes = document.m_Selection.GetSelected(NVisualObject.VisualObjectMask.Node);
-			NNode lastNode = (NNode)document.m_Selection.GetLastSelected(NVisualObject.VisualObjectMask.Node);
+			ArrayList selectedNodes = document.m_Selection.GetSelected(VisualObjectMask.Node);
+			NNode lastNode = (NNode)document.m_Selection.GetLastSelected(VisualObjectMask.Node);
 			if(selectedNodes.Count < 2)
 			{
 				return;
@@ -631,7 +631,7 @@ namespace ZenlaRen.Diagram.Format
 		//
 		public void MakeVerticalSpacingEqual(NDocument document)
 		{
-			ArrayList selectedNodes = document.m_Selection.GetSelected(NVisualObject.VisualObjectMask.Node);
+			ArrayList selectedNodes = document.m_Selection.GetSelected(VisualObjectMask.Node);
 			if(selectedNodes.Count < 3)
 			{
 				return;
@@ -684,8 +684,8 @@ namespace ZenlaRen.Diagram.Format
 		//
 		public void IncreaseVerticalSpacing(NDocument document)
 		{
-			ArrayList selectedNodes = document.m_Selection.GetSelected(NVisualObject.VisualObjectMask.Node);
-			NNode lastNode = (NNode)document.m_Selection.GetLastSelected(NVisualObject.VisualObjectMask.Node);
+			ArrayList selectedNodes = document.m_Selection.GetSelected(VisualObjectMask.Node);
+			NNode lastNode = (NNode)document.m_Selection.GetLastSelected(VisualObjectMask.Node);
 			if(selectedNodes.Count < 2)
 			{
 				return;
@@ -751,8 +751,8 @@ namespace ZenlaRen.Diagram.Format
 		//
 		public void DecreaseVerticalSpacing(NDocument document)
 		{
-			ArrayList selectedNodes = document.m_Selection.GetSelected(NVisualObject.VisualObjectMask.Node);
-			NNode lastNode = (NNode)document.m_Selection.GetLastSelected(NVisualObject.VisualObjectMask.Node);
+			ArrayList selectedNodes = document.m_Selection.GetSelected(VisualObjectMask.Node);
+			NNode lastNode = (NNode)document.m_Selection.GetLastSelected(VisualObjectMask.Node);
 			if(selectedNodes.Count < 2)
 			{
 				return;
@@ -823,8 +823,8 @@ namespace ZenlaRen.Diagram.Format
 		//
 		public void RemoveVerticalSpacing(NDocument document)
 		{
-			ArrayList selectedNodes = document.m_Selection.GetSelected(NVisualObject.VisualObjectMask.Node);
-			NNode lastNode = (NNode)document.m_Selection.GetLastSelected(NVisualObject.VisualObjectMask.Node);
+			ArrayList selectedNodes = document.m_Selection.GetSelected(VisualObjectMask.Node);
+			NNode lastNode = (NNode)document.m_Selection.GetLastSelected(VisualObjectMask.Node);
 			if(selectedNodes.Count < 2)
 			{
 				return;
@@ -871,7 +871,7 @@ namespace ZenlaRen.Diagram.Format
 		//
 		public void CenterHorizontally(NDocument document)
 		{
-			ArrayList selectedNodes = document.m_Selection.GetSelected(NVisualObject.VisualObjectMask.Node);
+			ArrayList selectedNodes = document.m_Selection.GetSelected(VisualObjectMask.Node);
 
 			float documentWidth = document.Bounds.Width;
 			document.m_History.StartBatch(NDocumentHistory.s_sCenterHorizontally);
@@ -896,7 +896,7 @@ namespace ZenlaRen.Diagram.Format
 		//
 		public void CenterVertically(NDocument document)
 		{
-			ArrayList selectedNodes = document.m_Selection.GetSelected(NVisualObject.VisualObjectMask.Node);
+			ArrayList selectedNodes = document.m_Selection.GetSelected(VisualObjectMask.Node);
 
 			float documentHeight = document.Bounds.Height;
 			document.m_History.StartBatch(NDocumentHistory.s_sCenterVertically);

@@ -1,4 +1,3 @@
-using ZenlaRen.Graphics;
 
 #if (NGRAPHICS_WITH_DISPOSE_CHECK)
 using NGraphics2D;

@@ -397,8 +397,8 @@ namespace ZenlaRen.Diagram.Links
             for (int i = 0; i < pointCount - 2; i++)
             {
                 m_TempLine = m_PrevSegment;
-                m_PrevSegment = this.m_CurSegment;
-                m_CurSegment = this.m_NextSegment;
+                m_PrevSegment = m_CurSegment;
+                m_CurSegment = m_NextSegment;
                 m_NextSegment = m_TempLine;
 
                 if (i < (pointCount - 3))
@@ -424,9 +424,9 @@ namespace ZenlaRen.Diagram.Links
 
                 for (int j = i + 2; j < pointCount - 1; j++)
                 {
-                    m_TempLine = this.m_PrevSegment1;
-                    m_PrevSegment1 = this.m_CurSegment1;
-                    m_CurSegment1 = this.m_NextSegment1;
+                    m_TempLine = m_PrevSegment1;
+                    m_PrevSegment1 = m_CurSegment1;
+                    m_CurSegment1 = m_NextSegment1;
                     m_NextSegment1 = m_TempLine;
 
                     if (j < (pointCount - 2))
