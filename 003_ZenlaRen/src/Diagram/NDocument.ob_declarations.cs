@@ -282,7 +282,8 @@ namespace ZenlaRen.Diagram
 	{
 		Stretch,
 		Fit,
-		Exact
+		Exact,
+		NoStrategy = Stretch
 	}
 
 	/// <summary>

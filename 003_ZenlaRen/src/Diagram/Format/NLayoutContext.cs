@@ -40,9 +40,9 @@ namespace ZenlaRen.Diagram.Format
 			}
 
 			NGRectangle rectTransformed = new NGRectangle();
-			rectTransformed.RectF.Location = rect.RectF.Location;
-			rectTransformed.RectF.Width = rect.RectF.Height;
-			rectTransformed.RectF.Height = rect.RectF.Width;
+			rectTransformed.RectF = new RectangleF(rect.RectF.Location, SizeF.Empty);
+			rectTransformed.Width = rect.RectF.Height;
+			rectTransformed.Height = rect.RectF.Width;
 
 			return rectTransformed;
 		}
