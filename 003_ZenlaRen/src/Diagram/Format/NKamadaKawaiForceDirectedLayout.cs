@@ -16,7 +16,7 @@ namespace ZenlaRen.Diagram.Format
         private float[,] m_Lengths;
         private float[,] m_Strengths;
 
-        private static readonly float s_fStopGradient = 0.5f;
+        private static readonly float s_fStopGradient = 0.1f;
         private static readonly int s_nMaxNodeSteps = 50;
 
         public NKamadaKawaiForceDirectedLayout():base()
