@@ -286,7 +286,7 @@ namespace ZenlaRen.Diagram.Format
             m_Convertor = document.m_Manager.m_UnitConverter;
             try
             {
-                document.m_Manager.m_DiagramPanel.LockRefresh = true;
+                document.m_Manager.LockRefresh = true;
                 m_DocumentSize = document.Bounds.Size;
                 switch(target)
                 {
@@ -306,7 +306,7 @@ namespace ZenlaRen.Diagram.Format
             }
             finally
             {
-                document.m_Manager.m_DiagramPanel.LockRefresh = false;
+                document.m_Manager.LockRefresh = false;
                 Cursor.Current = prev;
                 prev.Dispose();
             }
