@@ -34,7 +34,7 @@ namespace ZenlaRen.Diagram
 			// "C:\x\a.dll" becomes "C:\x".
 			assemblyPath = assemblyPath.Substring(0, assemblyPath.LastIndexOf("\\")); 
 			
-			NSystem.CreateNevronToolboxRegistryKey(m_sVersionName, assemblyPath);
+			NSystem.CreateToolboxRegistryKey(m_sVersionName, assemblyPath);
 		}
 		/// <summary>
 		/// Rollback and Uninstall both remove the same key, so a failed install leaves no toolbox
@@ -43,12 +43,12 @@ namespace ZenlaRen.Diagram
 		public override void Rollback( IDictionary savedState )
 		{
 			base.Rollback( savedState );
-			NSystem.RemoveNevronRegistryKeyForAssembly(m_sVersionName);
+			NSystem.RemoveRegistryKeyForAssembly(m_sVersionName);
 		}
 		public override void Uninstall( IDictionary savedState )
 		{
 			base.Uninstall( savedState );
-			NSystem.RemoveNevronRegistryKeyForAssembly(m_sVersionName);
+			NSystem.RemoveRegistryKeyForAssembly(m_sVersionName);
 		}
 	
 		#endregion

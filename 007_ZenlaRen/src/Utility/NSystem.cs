@@ -15,6 +15,22 @@ namespace ZenlaRen.Utility
 		{
 		}
 
+		/// <summary>
+		/// Registers the folder of the installed assembly under the toolbox key of the given
+		/// version (HKEY_CURRENT_USER\Software\ZenlaRen\&lt;version&gt;\Toolbox).
+		/// </summary>
+		public static void CreateToolboxRegistryKey(string versionName, string assemblyFolder)
+		{
+			using (Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(@"Software\ZenlaRen\" + versionName + @"\Toolbox"))
+				key.SetValue("AssemblyFolder", assemblyFolder);
+		}
+
+		/// <summary>Removes the keys CreateToolboxRegistryKey wrote for the version.</summary>
+		public static void RemoveRegistryKeyForAssembly(string versionName)
+		{
+			Microsoft.Win32.Registry.CurrentUser.DeleteSubKeyTree(@"Software\ZenlaRen\" + versionName, false);
+		}
+
 		public static float Rad2Degree(float fRadians)
 		{
 			return (float)(fRadians * 180.0 / System.Math.PI);
