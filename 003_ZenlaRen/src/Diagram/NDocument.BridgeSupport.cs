@@ -38,6 +38,30 @@ namespace ZenlaRen.Diagram
 
 	public partial class NDocument : Component
 	{
+		internal bool m_BridgesEnabled = true;
+		internal BridgeStyle m_BridgeStyle = BridgeStyle.Arc;
+		internal Size m_BridgeLength;
+		internal bool m_IgnoreBridgesWhileSnapping;
+		internal bool m_bModified;
+
+		/// <summary>
+		/// Has every link recompute its bridges and repaint.
+		/// </summary>
+		internal void NotifyAllLinks()
+		{
+			if (m_arrLinks == null)
+				return;
+			m_arrLinks.m_BridgeController.UpdateTotal();
+			foreach (NLink link in m_arrLinks)
+				link.OnAfterFieldChange(ZenlaRen.History.FieldCategoryMask.AppearanceChange);
+			m_Manager.SmartRefresh();
+		}
+
+		internal void SetDocumentModified(bool bModified)
+		{
+			m_bModified = bModified;
+		}
+
 		/// <summary>
 		/// Links are refreshed only when bridges are switched off. Switching them on marks the
 		/// document modified without refreshing.

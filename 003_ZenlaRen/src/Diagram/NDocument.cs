@@ -44,7 +44,7 @@ namespace ZenlaRen.Diagram
     /// </remarks>    
     [Serializable]
     [Editor(typeof(NDocumentEditor), typeof(System.Drawing.Design.UITypeEditor))]
-    public class NDocument: ICloneable,
+    public partial class NDocument: ICloneable,
 								  IDisposable,
 								  ISerializable,
 								  INRebindable,

@@ -138,6 +138,12 @@ namespace ZenlaRen.History
 			Record(new NFieldRecord(target, m_GUIDPool, nestedObjectPath, sFieldName, FieldCategoryMask.All));
 		}
 
+		/// <summary>Records a change of a kind defined outside the history (for example a collection add).</summary>
+		internal void RecordChange(NHistoryRecord record)
+		{
+			Record(record);
+		}
+
 		void Record(NHistoryRecord record)
 		{
 			if (!IsRecording || record.m_Target == null)
