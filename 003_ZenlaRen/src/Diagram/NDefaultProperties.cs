@@ -683,7 +683,8 @@ namespace ZenlaRen.Diagram
 						break;
 				}
 
-				formatter.Serialize(stream, m_Document.m_sVersion);
+				if (m_Document.m_sVersion != null)
+					formatter.Serialize(stream, m_Document.m_sVersion);
 			}
 			catch(Exception)
 			{

@@ -149,17 +149,17 @@ namespace ZenlaRen.Diagram
 		}
 
 		/// <summary>
-		/// Adds the stored connectors and then the stored link.
+		/// Adds the stored link with its connectors; all three are in the document before any of
+		/// them is updated.
 		/// </summary>
 		public void RestoreObject(NLinkCollection links)
 		{
 			NConnectorCollection connectors = links.m_Document.m_arrConnectors;
-			foreach (NConnector connector in new NConnector[] { m_FromConnector, m_ToConnector })
-			{
-				connectors.StartAddObject(connector, NDocumentHistory.s_sInsertEntity);
-				connectors.EndAddObject(connector);
-			}
+			connectors.StartAddObject(m_FromConnector, NDocumentHistory.s_sInsertEntity);
+			connectors.StartAddObject(m_ToConnector, NDocumentHistory.s_sInsertEntity);
 			links.StartAddObject(m_Object, NDocumentHistory.s_sInsertEntity);
+			connectors.EndAddObject(m_FromConnector);
+			connectors.EndAddObject(m_ToConnector);
 			links.EndAddObject(m_Object);
 		}
 

@@ -12,9 +12,8 @@ namespace ZenlaRen.Diagram
 	/// </summary>
 	/// <remarks>
 	/// The objects are bound to the collection, which leads them up to the document. Adding and
-	/// deleting runs in a named history batch: StartAddObject binds the object and opens the batch,
-	/// EndAddObject puts it in the collection and closes the batch (StartDeleteObject and
-	/// EndDeleteObject likewise).
+	/// deleting runs in a named history batch that StartAddObject/StartDeleteObject open and
+	/// EndAddObject/EndDeleteObject close; undo takes the add or delete back.
 	/// </remarks>
 	[Serializable]
 	[Editor(typeof(NVisualObjectCollectionEditor), typeof(System.Drawing.Design.UITypeEditor))]
@@ -26,6 +25,10 @@ namespace ZenlaRen.Diagram
 		[NonSerialized] internal NTrackerCollection m_Trackers;
 		[NonSerialized] internal NDocument m_Document;
 		[NonSerialized] internal INRebindableParent m_Parent;
+
+		// deletes in progress (StartDeleteObject without EndDeleteObject) and the objects they end
+		[ThreadStatic] static int s_nDeleteLevel;
+		[ThreadStatic] static ArrayList s_PendingDeletes;
 
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		public NVisualObjectCollection()
@@ -111,14 +114,17 @@ namespace ZenlaRen.Diagram
 		}
 
 		/// <summary>
-		/// Puts an object back at the index, as history does when it takes a delete back.
+		/// Puts an object back at the index, as history does when it takes a delete back. The
+		/// object is still bound and keeps its paths.
 		/// </summary>
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		public virtual void InsertTarget(int index, NVisualObject obj)
 		{
-			obj.UpdateBackpointers(this);
 			m_Collection.Insert(Math.Min(index, m_Collection.Count), obj);
-			obj.OnAfterAdd();
+			obj.m_bDirty = true;
+			if (obj is NZOrderVisualObject)
+				m_Document.m_ZOrder.RebuildZOrder();
+			m_Document.m_Manager.AccumulateInvalidRect(obj.m_DirtyRect);
 			m_Document.FireAfterAddObject(obj);
 		}
 
@@ -171,7 +177,8 @@ namespace ZenlaRen.Diagram
 		}
 
 		/// <summary>
-		/// Binds the new object to the document and opens the history batch of the add.
+		/// Binds the new object to the document, opens the history batch of the add and puts the
+		/// object in the collection, so it is found by its id while it is set up.
 		/// </summary>
 		internal void StartAddObject(NVisualObject obj, string sHistoryName)
 		{
@@ -180,15 +187,15 @@ namespace ZenlaRen.Diagram
 			// ends.
 			obj.CreateNonSerializedObjects();
 			m_Document.m_History.StartBatch(sHistoryName);
+			m_Document.m_History.RecordChange(new NCollectionChangeRecord(this, obj, m_Collection.Count));
+			m_Collection.Add(obj);
 		}
 
 		/// <summary>
-		/// Puts the object in the collection, records the add and closes the history batch.
+		/// Finishes the add (z-order, selection, event) and closes the history batch.
 		/// </summary>
 		internal void EndAddObject(NVisualObject obj)
 		{
-			m_Document.m_History.RecordChange(new NCollectionChangeRecord(this, obj, m_Collection.Count));
-			m_Collection.Add(obj);
 			obj.OnAfterAdd();
 			m_Document.FireAfterAddObject(obj);
 			m_Document.m_History.EndBatch();
@@ -199,20 +206,36 @@ namespace ZenlaRen.Diagram
 		/// </summary>
 		internal void StartDeleteObject(NVisualObject obj, string sHistoryName)
 		{
+			s_nDeleteLevel++;
 			m_Document.m_History.StartBatch(sHistoryName);
 			obj.OnBeforeDelete();
 		}
 
 		/// <summary>
-		/// Records the delete, takes the object out of the collection and closes the batch.
+		/// Takes the object out of the collection and closes the history batch. Objects deleted
+		/// within another delete (the connectors of a link) go out with it, after every change made
+		/// to them; so undo puts all of them back before it takes those changes back.
 		/// </summary>
 		internal void EndDeleteObject(NVisualObject obj)
 		{
-			int index = m_Collection.IndexOf(obj);
-			if (index >= 0)
+			if (s_PendingDeletes == null)
+				s_PendingDeletes = new ArrayList();
+			s_PendingDeletes.Add(new object[] { this, obj });
+			if (--s_nDeleteLevel <= 0)
 			{
-				m_Document.m_History.RecordChange(new NCollectionChangeRecord(this, obj, index));
-				RemoveObject(obj);
+				s_nDeleteLevel = 0;
+				object[] pending = s_PendingDeletes.ToArray();
+				s_PendingDeletes.Clear();
+				foreach (object[] item in pending)
+				{
+					NVisualObjectCollection collection = (NVisualObjectCollection)item[0];
+					NVisualObject deleted = (NVisualObject)item[1];
+					int index = collection.m_Collection.IndexOf(deleted);
+					if (index < 0)
+						continue;
+					m_Document.m_History.RecordChange(new NCollectionChangeRecord(collection, deleted, index));
+					collection.RemoveObject(deleted);
+				}
 			}
 			m_Document.m_History.EndBatch();
 		}
