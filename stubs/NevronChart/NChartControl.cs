@@ -1,6 +1,7 @@
 // Stand-in for the chart control used by Wastecheck: the control itself.
 using System;
 using System.Windows.Forms;
+using ZenlaRen.Standard;
 
 namespace Nevron.NChart
 {
@@ -13,6 +14,8 @@ namespace Nevron.NChart
     {
         /// <summary>The key passed by the program; it unlocks nothing and nothing checks it.</summary>
         private readonly string m_LicenseKey;
+        private NBackground m_Background = new NBackground();
+        private NLabelCollection m_Labels = new NLabelCollection();
         private NChartCollection m_Charts = new NChartCollection();
         private NSettings m_Settings = new NSettings();
         private NLegendCollection m_Legends = new NLegendCollection();
@@ -33,6 +36,20 @@ namespace Nevron.NChart
 
             m_State = new NChartState(this);
             m_ImageExport = new NChartImageExport(this);
+        }
+
+        /// <summary>Kept for the designer; the stand-in paints a white background.</summary>
+        public NBackground Background
+        {
+            get { return m_Background; }
+            set { if (value != null) m_Background = value; }
+        }
+
+        /// <summary>Kept for the designer; the stand-in paints no labels.</summary>
+        public NLabelCollection Labels
+        {
+            get { return m_Labels; }
+            set { if (value != null) m_Labels = value; }
         }
 
         public NChartCollection Charts
