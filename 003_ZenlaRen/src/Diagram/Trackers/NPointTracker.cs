@@ -109,11 +109,11 @@ namespace ZenlaRen.Diagram.Trackers {
 
             m_Gripper.m_bEnabled = true;
             
-            ZenlaRen.Diagram.Visuals.NVisualObject visual = null;
+            NVisualObject visual = null;
             // The custom size cursor is only taken from the document when the target is a visual
             // object; the cast to the WinForms document assumes that document type.
-            if ( m_PTarget is ZenlaRen.Diagram.Visuals.NVisualObject ) {
-                visual = m_PTarget as ZenlaRen.Diagram.Visuals.NVisualObject;
+            if ( m_PTarget is NVisualObject ) {
+                visual = m_PTarget as NVisualObject;
                 WinForm.NWinFormDocument doc = (WinForm.NWinFormDocument)visual.m_Document;
                 m_Gripper.m_DirectionBothCursor = (Cursor)doc.Interactivity.m_arrCustomCursors[(int)CustomCursor.Size];
             }

@@ -19,6 +19,8 @@ namespace ZenlaRen.Diagram.Wizard
 
 		private bool m_bReturn;
 		private int m_TotalShapeCount;
+		// cap of the tree's node count: as many nodes as the largest grid the graph page allows (20 x 20)
+		internal int m_MaxShapeCount = 20 * 20;
 		
 		#endregion
 
