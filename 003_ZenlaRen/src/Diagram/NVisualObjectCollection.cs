@@ -160,7 +160,7 @@ namespace ZenlaRen.Diagram
 		{
 			foreach (NVisualObject obj in m_Collection)
 			{
-				if (m_Document != null)
+				if (m_Document != null && m_Document.m_Manager != null)
 					m_Document.m_Manager.AccumulateInvalidRect(obj.m_DirtyRect);
 				obj.SetTracker(null);
 			}

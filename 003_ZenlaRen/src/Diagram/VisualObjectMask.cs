@@ -35,19 +35,4 @@ namespace ZenlaRen.Diagram
 		/// </summary>
 		All = 16
 	}
-
-	/// <summary>
-	/// Specifies how the document is viewed
-	/// </summary>
-	public enum ViewStyle
-	{
-		/// <summary>
-		/// The document bounds only
-		/// </summary>
-		Normal,
-		/// <summary>
-		/// The document on its printed page
-		/// </summary>
-		Page
-	}
 }

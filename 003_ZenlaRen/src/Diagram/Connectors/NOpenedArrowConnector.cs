@@ -4,13 +4,14 @@ namespace ZenlaRen.Diagram.Connectors
 {
     /// <summary>
     /// Connector end shape drawn as an open arrow head: two lines from the corners of the right
-    /// edge to the tip at the middle of the left edge, as NArrowConnector but not closed.
+    /// edge to the tip at the middle of the left edge, as NArrowConnector but not closed, and the
+    /// shaft from the link connection (middle of the right edge) to the tip.
     /// </summary>
     internal class NOpenedArrowConnector : NConnectorBase
     {
         public NOpenedArrowConnector()
         {
-            m_arrLinePoints = new PointF[4];
+            m_arrLinePoints = new PointF[6];
         }
 
         public override void CreatePathsInModelView()
@@ -20,6 +21,8 @@ namespace ZenlaRen.Diagram.Connectors
             m_arrLinePoints[1] = tip;
             m_arrLinePoints[2] = tip;
             m_arrLinePoints[3] = new PointF(m_ModelViewRect.Right, m_ModelViewRect.Bottom);
+            m_arrLinePoints[4] = new PointF(m_ModelViewRect.Right, tip.Y);
+            m_arrLinePoints[5] = tip;
         }
     }
 }
