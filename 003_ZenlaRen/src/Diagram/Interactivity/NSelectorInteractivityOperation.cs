@@ -74,9 +74,9 @@ namespace ZenlaRen.Diagram.Interactivity
 				return true;
 			}
 
+			// the objects hit-test in view coordinates
 			bool multiSelect = m_Document.Selection.IsMultiSelectKey();
-			RectangleF rcModel = m_Document.m_Mapper.View2Model(rcView);
-			m_Document.Selection.SelectByRect(rcModel, VisualObjectMask.Node | VisualObjectMask.Link, multiSelect);
+			m_Document.Selection.SelectByRect(rcView, VisualObjectMask.Node | VisualObjectMask.Link, multiSelect);
 			return true;
 		}
 
