@@ -29,8 +29,10 @@ namespace ZenlaRen.Diagram
 		internal bool m_bLockRefresh;
 
 		// the document parts the processors were bound to; a reloaded document makes new ones
-		[NonSerialized] internal NInteractivity m_BoundInteractivity;
-		[NonSerialized] internal NDocument m_BoundDocument;
+		internal NInteractivity m_BoundInteractivity;
+		internal NDocument m_BoundDocument;
+		// the parent whose resizing changes the render surface
+		internal Control m_ResizeParent;
 
 		#endregion
 
@@ -291,14 +293,29 @@ namespace ZenlaRen.Diagram
 			base.OnParentChanged(e);
 			if (m_AutoScroller != null)
 				m_AutoScroller.m_Panel = Parent as Panel;
-			if (Parent != null)
-				Parent.Resize += new EventHandler(OnParentResize);
+			if (m_ResizeParent != null)
+				m_ResizeParent.Resize -= new EventHandler(OnParentResize);
+			m_ResizeParent = Parent;
+			if (m_ResizeParent != null)
+				m_ResizeParent.Resize += new EventHandler(OnParentResize);
 		}
 
 		internal void OnParentResize(object sender, EventArgs e)
 		{
-			if (sender == Parent && IsHandleCreated)
+			if (IsHandleCreated)
 				UpdateRenderSurface();
+		}
+
+		protected override void Dispose(bool disposing)
+		{
+			if (disposing)
+			{
+				m_AutoScroller.m_Timer.Dispose();
+				if (m_ResizeParent != null)
+					m_ResizeParent.Resize -= new EventHandler(OnParentResize);
+				m_ResizeParent = null;
+			}
+			base.Dispose(disposing);
 		}
 
 		/// <summary>
