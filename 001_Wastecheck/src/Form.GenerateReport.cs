@@ -166,7 +166,7 @@ namespace Wastecheck
 				bw.ReportProgress( 70, "Das PDF-Dokument wird erstellt..." );
 
 				// Hier wird das PDF ausgegeben
-				rpt.Publish(m_PdfFile, ReportFormat.Pdf);
+				rpt.Publish(m_PdfFile, ReportFormat.PDF);
 				if( bw.CancellationPending )
 					return false;
 

@@ -4,7 +4,7 @@ using System.Drawing;
 using System.Data;
 using System.Windows.Forms;
 using Nevron.NChart;
-using Nevron.Standard;
+using ZenlaRen.Standard;
 
 namespace Wastecheck
 {
@@ -76,10 +76,10 @@ namespace Wastecheck
 			// chartProduction
 			// 
 			this.chartProduction.BackColor = System.Drawing.SystemColors.Control;
-			this.chartProduction.Background = ((Nevron.Standard.NBackground)(resources.GetObject("chartProduction.Background")));
+			this.chartProduction.Background = ((ZenlaRen.Standard.NBackground)(resources.GetObject("chartProduction.Background")));
 			this.chartProduction.Charts = ((Nevron.NChart.NChartCollection)(resources.GetObject("chartProduction.Charts")));
 			this.chartProduction.InteractivityOperations = ((Nevron.NChart.NInteractivityOperationsCollection)(resources.GetObject("chartProduction.InteractivityOperations")));
-			this.chartProduction.Labels = ((Nevron.Standard.NLabelCollection)(resources.GetObject("chartProduction.Labels")));
+			this.chartProduction.Labels = ((ZenlaRen.Standard.NLabelCollection)(resources.GetObject("chartProduction.Labels")));
 			this.chartProduction.Legends = ((Nevron.NChart.NLegendCollection)(resources.GetObject("chartProduction.Legends")));
 			this.chartProduction.Location = new System.Drawing.Point(386, 3);
 			this.chartProduction.Name = "chartProduction";
@@ -87,15 +87,15 @@ namespace Wastecheck
 			this.chartProduction.Size = new System.Drawing.Size(375, 283);
 			this.chartProduction.TabIndex = 1;
 			this.chartProduction.Text = "chartControl1";
-			this.chartProduction.Watermarks = ((Nevron.Standard.NWatermarkCollection)(resources.GetObject("chartProduction.Watermarks")));
+			this.chartProduction.Watermarks = ((ZenlaRen.Standard.NWatermarkCollection)(resources.GetObject("chartProduction.Watermarks")));
 			// 
 			// chartResidual
 			// 
 			this.chartResidual.BackColor = System.Drawing.SystemColors.Control;
-			this.chartResidual.Background = ((Nevron.Standard.NBackground)(resources.GetObject("chartResidual.Background")));
+			this.chartResidual.Background = ((ZenlaRen.Standard.NBackground)(resources.GetObject("chartResidual.Background")));
 			this.chartResidual.Charts = ((Nevron.NChart.NChartCollection)(resources.GetObject("chartResidual.Charts")));
 			this.chartResidual.InteractivityOperations = ((Nevron.NChart.NInteractivityOperationsCollection)(resources.GetObject("chartResidual.InteractivityOperations")));
-			this.chartResidual.Labels = ((Nevron.Standard.NLabelCollection)(resources.GetObject("chartResidual.Labels")));
+			this.chartResidual.Labels = ((ZenlaRen.Standard.NLabelCollection)(resources.GetObject("chartResidual.Labels")));
 			this.chartResidual.Legends = ((Nevron.NChart.NLegendCollection)(resources.GetObject("chartResidual.Legends")));
 			this.chartResidual.Location = new System.Drawing.Point(3, 3);
 			this.chartResidual.Name = "chartResidual";
@@ -103,7 +103,7 @@ namespace Wastecheck
 			this.chartResidual.Size = new System.Drawing.Size(375, 283);
 			this.chartResidual.TabIndex = 0;
 			this.chartResidual.Text = "chartControl1";
-			this.chartResidual.Watermarks = ((Nevron.Standard.NWatermarkCollection)(resources.GetObject("chartResidual.Watermarks")));
+			this.chartResidual.Watermarks = ((ZenlaRen.Standard.NWatermarkCollection)(resources.GetObject("chartResidual.Watermarks")));
 			// 
 			// Page10
 			// 

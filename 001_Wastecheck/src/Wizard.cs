@@ -16,6 +16,7 @@ namespace Wastecheck
         private Button btnNext;
         private Button btnFinish;
 
+        private Page10 m_Page10;
         private PageBase[] m_Pages;
         private int m_Current = -1;
 
@@ -24,7 +25,8 @@ namespace Wastecheck
             InitializeComponent();
 
             // All pages are created up front; their constructors read document and parameters.
-            m_Pages = new PageBase[] { new Page2(), new Page3(), new Page6() };
+            m_Page10 = new Page10();
+            m_Pages = new PageBase[] { new Page2(), new Page3(), new Page6(), m_Page10 };
             foreach (PageBase page in m_Pages)
             {
                 page.Dock = DockStyle.Fill;
@@ -104,6 +106,22 @@ namespace Wastecheck
             get { return m_Pages[m_Current]; }
         }
 
+        /// <summary>
+        /// Anreicherungskurve des Restmülls (Seite 10).
+        /// </summary>
+        public ChartControl SaturationChartResidual
+        {
+            get { return m_Page10.chartResidual; }
+        }
+
+        /// <summary>
+        /// Anreicherungskurve des betrieblichen Abfallgemisches (Seite 10).
+        /// </summary>
+        public ChartControl SaturationChartProduction
+        {
+            get { return m_Page10.chartProduction; }
+        }
+
         private void Wizard_Load(object sender, EventArgs e)
         {
             // Measured once on the UI thread; the report reads it later from a worker thread.
@@ -150,6 +168,17 @@ namespace Wastecheck
             if (!ApplyCurrentPage())
                 return;
             DocumentSystem.Save(Program.Document);
+
+            using (SaveFileDialog dlg = new SaveFileDialog())
+            {
+                dlg.Title = "Bericht speichern";
+                dlg.Filter = "PDF-Dokument (*.pdf)|*.pdf";
+                dlg.FileName = "Abfallcheck.pdf";
+                if (dlg.ShowDialog(this) != DialogResult.OK)
+                    return;
+                using (GenerateReportForm form = new GenerateReportForm { PdfFile = dlg.FileName })
+                    form.ShowDialog(this);
+            }
         }
     }
 }

@@ -16,6 +16,7 @@ namespace Nevron.NChart
         private readonly string m_LicenseKey;
         private NBackground m_Background = new NBackground();
         private NLabelCollection m_Labels = new NLabelCollection();
+        private NWatermarkCollection m_Watermarks = new NWatermarkCollection();
         private NChartCollection m_Charts = new NChartCollection();
         private NSettings m_Settings = new NSettings();
         private NLegendCollection m_Legends = new NLegendCollection();
@@ -50,6 +51,13 @@ namespace Nevron.NChart
         {
             get { return m_Labels; }
             set { if (value != null) m_Labels = value; }
+        }
+
+        /// <summary>Kept for the designer; the stand-in paints no watermarks.</summary>
+        public NWatermarkCollection Watermarks
+        {
+            get { return m_Watermarks; }
+            set { if (value != null) m_Watermarks = value; }
         }
 
         public NChartCollection Charts
