@@ -10,16 +10,37 @@ using Xunit;
 namespace Wastecheck.Tests
 {
     /// <summary>
-    /// The wizard's jobs: document load/save/upgrade, parameters, page input and navigation.
     /// The user document lives in a temporary HOME, set before the program first asks for it.
+    /// </summary>
+    internal static class TestHome
+    {
+        internal static readonly string Folder = Path.Combine(Path.GetTempPath(), "wastecheck-tests-" + Guid.NewGuid().ToString("N"));
+
+        static TestHome()
+        {
+            Directory.CreateDirectory(Folder);
+            Environment.SetEnvironmentVariable("HOME", Folder);
+        }
+
+        internal static void Ensure()
+        {
+        }
+
+        internal static DocumentData NewDocument()
+        {
+            File.Delete(DocumentSystem.DocumentPath);
+            return DocumentSystem.Load();
+        }
+    }
+
+    /// <summary>
+    /// The wizard's jobs: document load/save/upgrade, parameters, page input and navigation.
     /// </summary>
     public class ProgramTests
     {
         static ProgramTests()
         {
-            string home = Path.Combine(Path.GetTempPath(), "wastecheck-tests-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(home);
-            Environment.SetEnvironmentVariable("HOME", home);
+            TestHome.Ensure();
         }
 
         private static T Find<T>(Control parent, string name) where T : Control
@@ -27,16 +48,10 @@ namespace Wastecheck.Tests
             return (T)parent.Controls.Find(name, true).Single();
         }
 
-        private static DocumentData NewDocument()
-        {
-            File.Delete(DocumentSystem.DocumentPath);
-            return DocumentSystem.Load();
-        }
-
         [Fact]
         public void NewDocumentIsSavedAndLoadedAgain()
         {
-            DocumentData doc = NewDocument();
+            DocumentData doc = TestHome.NewDocument();
             Assert.Equal("3.1", doc.DocInfo[0].DocVersion);
             Assert.Equal(17, doc.Waste.Rows.Count);
             Assert.False(doc.SortV2.ResidualRow.Performed);
@@ -96,7 +111,7 @@ namespace Wastecheck.Tests
         [Fact]
         public void MasterDataPageRefusesEmptyFieldsAndAppliesValidInput()
         {
-            DocumentData doc = NewDocument();
+            DocumentData doc = TestHome.NewDocument();
             using (Page2 page = new Page2())
             {
                 page.UpdateControls(doc);
@@ -126,7 +141,7 @@ namespace Wastecheck.Tests
         [Fact]
         public void WastePageNeedsAnAmountOrANonApplicableReason()
         {
-            DocumentData doc = NewDocument();
+            DocumentData doc = TestHome.NewDocument();
             using (Page3 page = new Page3())
             {
                 page.UpdateControls(doc);
