@@ -1,10 +1,12 @@
 using System;
 using System.Drawing;
 using System.ComponentModel;
+using System.Windows.Forms;
 using ZenlaRen.Utility;
 using ZenlaRen.Geometry;
 using ZenlaRen.Diagram.WinForm;
 using ZenlaRen.Diagram.Trackers;
+using ZenlaRen.Diagram.VisualInterface;
 
 namespace ZenlaRen.Diagram
 {
@@ -206,6 +208,18 @@ namespace ZenlaRen.Diagram
 		{
 			if (m_DiagramPanel != null)
 				m_DiagramPanel.HideTextBox(false);
+		}
+
+		/// <summary>
+		/// Shows the options dialog for the settings and the document; OK applies the changes
+		/// and repaints the view.
+		/// </summary>
+		public DialogResult ShowOptionsDialog()
+		{
+			DialogResult result = new ZenlaRenOptionsForm(this).ShowDialog();
+			if (result == DialogResult.OK)
+				Refresh();
+			return result;
 		}
 
 		#endregion

@@ -4,6 +4,7 @@ using System.Drawing.Imaging;
 using System.Windows.Forms;
 
 using ZenlaRen.Utility;
+using ZenlaRen.Diagram.VisualInterface;
 
 namespace ZenlaRen.Diagram
 {
@@ -127,6 +128,12 @@ namespace ZenlaRen.Diagram
 
             Clipboard.SetDataObject(bmp, true);
             return true;
+        }
+
+        /// <summary>Shows the image export dialog for this exporter.</summary>
+        public DialogResult ShowDialog()
+        {
+            return new NImageExportForm(this).ShowDialog();
         }
     }
 }

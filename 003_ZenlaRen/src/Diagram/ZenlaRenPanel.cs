@@ -181,6 +181,14 @@ namespace ZenlaRen.Diagram
 			base.Refresh();
 		}
 
+		/// <summary>
+		/// Shows the template wizard; Finish builds the chosen template into this panel's document.
+		/// </summary>
+		public DialogResult ShowWizard()
+		{
+			return new ZenlaRen.Diagram.Wizard.ZenlaRenWizardForm(this).ShowDialog();
+		}
+
 		#endregion
 
 		#region Text editing

@@ -73,6 +73,13 @@ namespace ZenlaRen.Diagram.WinForm
 				return true;
 			}
 
+			//Use 'Enter' key for applying the text (the box does not accept returns)
+			if (keyData == Keys.Enter && !AcceptsReturn)
+			{
+				m_DiagramPanel.HideTextBox(true);
+				return true;
+			}
+
 			//Use 'Delete' key for deleting the selected text (not the shape)
 			if (keyData == Keys.Delete)
 				//cancel the input 'Delete key'

@@ -1,0 +1,306 @@
+using System;
+using System.Drawing;
+using System.Reflection;
+using System.Windows.Forms;
+using Xunit;
+using ZenlaRen.Diagram;
+using ZenlaRen.Diagram.WinForm;
+using ZenlaRen.Utility;
+
+namespace Wastecheck.Tests
+{
+	/// <summary>
+	/// The diagram library's window jobs, driven as a host drives them: a shown form with a
+	/// ZenlaRenPanel in a scrolling panel, input through the panel's processors, the dialogs
+	/// through the library's openers.
+	/// </summary>
+	public class ZenlaRenUITests : IDisposable
+	{
+		readonly Form m_Form;
+		readonly ZenlaRenPanel m_Panel;
+		readonly NWinFormDocument m_Doc;
+
+		public ZenlaRenUITests()
+		{
+			m_Form = new Form { ClientSize = new Size(800, 600) };
+			Panel host = new Panel { Dock = DockStyle.Fill, AutoScroll = true };
+			m_Panel = new ZenlaRenPanel();
+			host.Controls.Add(m_Panel);
+			m_Form.Controls.Add(host);
+			m_Form.Show();
+			Application.DoEvents();
+			m_Panel.DocumentManager.Settings.MeasurementUnit = MeasurementUnit.Pixel;
+			m_Doc = m_Panel.DocumentManager.WinFormDocument;
+			m_Doc.Interactivity.ActiveOperation = InteractivityOperation.Pointer;
+		}
+
+		public void Dispose()
+		{
+			m_Form.Close();
+			m_Form.Dispose();
+		}
+
+		void Drag(int x1, int y1, int x2, int y2)
+		{
+			NMouseProcessor mouse = m_Panel.MouseProcessor;
+			mouse.OnMouseMove(new MouseEventArgs(MouseButtons.None, 0, x1, y1, 0));
+			mouse.OnMouseDown(new MouseEventArgs(MouseButtons.Left, 1, x1, y1, 0));
+			mouse.OnMouseMove(new MouseEventArgs(MouseButtons.Left, 0, (x1 + x2) / 2, (y1 + y2) / 2, 0));
+			mouse.OnMouseMove(new MouseEventArgs(MouseButtons.Left, 0, x2, y2, 0));
+			mouse.OnMouseUp(new MouseEventArgs(MouseButtons.Left, 1, x2, y2, 0));
+		}
+
+		void Click(int x, int y)
+		{
+			Drag(x, y, x, y);
+		}
+
+		void Key(Keys keys)
+		{
+			m_Panel.KeyboardProcessor.OnKeyDown(new KeyEventArgs(keys));
+			m_Panel.KeyboardProcessor.OnKeyUp(new KeyEventArgs(keys));
+		}
+
+		NShapeNode Shape(float x, float y)
+		{
+			return m_Doc.Nodes.AddShape(ShapeStyle.Rectangle, new RectangleF(x, y, 100, 60));
+		}
+
+		/// <summary>
+		/// Opens a modal dialog and, once it is shown, runs the action on it (the dialog is the
+		/// newest open form).
+		/// </summary>
+		static DialogResult WithDialog(Func<DialogResult> open, Action<Form> act)
+		{
+			Timer timer = new Timer { Interval = 50 };
+			Form before = Application.OpenForms[Application.OpenForms.Count - 1];
+			timer.Tick += delegate
+			{
+				Form dialog = Application.OpenForms[Application.OpenForms.Count - 1];
+				if (dialog == before || !dialog.Visible)
+					return;
+				timer.Stop();
+				act(dialog);
+			};
+			timer.Start();
+			try { return open(); }
+			finally { timer.Dispose(); }
+		}
+
+		static T Find<T>(Control parent, string text) where T : Control
+		{
+			foreach (Control c in parent.Controls)
+			{
+				if (c is T && c.Text == text)
+					return (T)c;
+				T found = Find<T>(c, text);
+				if (found != null)
+					return found;
+			}
+			return null;
+		}
+
+		#region Mouse
+
+		[Fact]
+		public void MouseDragOnNode_MovesItAndUndoRedoReplayIt()
+		{
+			NShapeNode node = Shape(100, 100);
+			m_Doc.Selection.DeselectAll(VisualObjectMask.All);
+
+			Click(150, 130);
+			Assert.True(node.m_bSelected);
+			Drag(150, 130, 250, 180);
+			Assert.Equal(new RectangleF(200, 150, 100, 60), node.GetBounds());
+
+			m_Doc.History.Undo();
+			Assert.Equal(new RectangleF(100, 100, 100, 60), node.GetBounds());
+			m_Doc.History.Redo();
+			Assert.Equal(new RectangleF(200, 150, 100, 60), node.GetBounds());
+		}
+
+		[Fact]
+		public void MouseDragOnGripper_ResizesNode()
+		{
+			NShapeNode node = Shape(100, 100);
+			m_Doc.Selection.DeselectAll(VisualObjectMask.All);
+			Click(150, 130);
+
+			// the bottom right gripper sits on the middle of the band around the corner
+			Drag(204, 164, 264, 204);
+			Assert.Equal(new RectangleF(100, 100, 160, 100), node.GetBounds());
+		}
+
+		[Fact]
+		public void MouseDragOnLinkEnd_MovesThatConnectorOnly()
+		{
+			NLineLink link = m_Doc.Links.AddLine(new PointF(100, 100), new PointF(400, 100));
+			m_Doc.Selection.DeselectAll(VisualObjectMask.All);
+			Click(250, 100);
+
+			Drag(400, 100, 400, 300);
+			Assert.Equal(new PointF(250, 200), (PointF)link.GetPoints()[0]);
+		}
+
+		[Fact]
+		public void CreateTools_DrawShapeThenLinkBetweenShapes()
+		{
+			m_Doc.Interactivity.ActiveOperation = InteractivityOperation.CreateShapes;
+			Drag(100, 100, 200, 160);
+			Drag(100, 300, 200, 360);
+			Assert.Equal(2, m_Doc.Nodes.Count);
+
+			m_Doc.Interactivity.ActiveOperation = InteractivityOperation.CreateLinks;
+			Drag(150, 130, 150, 330);
+			Assert.Single(m_Doc.Links.m_Collection);
+			NNode from = (NNode)m_Doc.Nodes.m_Collection[0], to = (NNode)m_Doc.Nodes.m_Collection[1];
+			Assert.Single(m_Doc.GetLinksBetweenNodes(from, to));
+
+			// a link drawn where no node is has free ends
+			Drag(400, 100, 600, 100);
+			Assert.Equal(2, m_Doc.Links.m_Collection.Count);
+		}
+
+		[Fact]
+		public void RubberBandOnEmptyArea_SelectsTheEnclosedNodesOnly()
+		{
+			NShapeNode inside = Shape(100, 100);
+			NShapeNode outside = Shape(400, 100);
+			m_Doc.Selection.DeselectAll(VisualObjectMask.All);
+
+			Drag(50, 50, 250, 250);
+			Assert.True(inside.m_bSelected);
+			Assert.False(outside.m_bSelected);
+		}
+
+		#endregion
+
+		#region Keyboard and text
+
+		[Fact]
+		public void Keyboard_TabSelectsArrowMovesEscapeDeselects()
+		{
+			NShapeNode node = Shape(100, 100);
+			m_Doc.Selection.DeselectAll(VisualObjectMask.All);
+
+			Key(Keys.Tab);
+			Assert.True(node.m_bSelected);
+			RectangleF before = node.GetBounds();
+			Key(Keys.Right);
+			Key(Keys.Down);
+			RectangleF after = node.GetBounds();
+			Assert.True(after.X > before.X && after.Y > before.Y);
+			Assert.Equal(before.Size, after.Size);
+
+			Key(Keys.Escape);
+			Assert.False(node.m_bSelected);
+		}
+
+		[Fact]
+		public void EnterEditsText_EnterAppliesEscapeCancels()
+		{
+			NShapeNode node = Shape(100, 100);
+			m_Doc.Selection.DeselectAll(VisualObjectMask.All);
+			m_Doc.Selection.Select(node, false);
+			MethodInfo dialogKey = typeof(TextBox).GetMethod("ProcessDialogKey", BindingFlags.Instance | BindingFlags.NonPublic);
+
+			Key(Keys.Enter);
+			Assert.True(m_Panel.m_TextBox.Visible);
+			m_Panel.m_TextBox.Text = "Sort";
+			dialogKey.Invoke(m_Panel.m_TextBox, new object[] { Keys.Enter });
+			Assert.False(m_Panel.m_TextBox.Visible);
+			Assert.Equal("Sort", node.Text);
+
+			Key(Keys.Enter);
+			m_Panel.m_TextBox.Text = "dropped";
+			dialogKey.Invoke(m_Panel.m_TextBox, new object[] { Keys.Escape });
+			Assert.Equal("Sort", node.Text);
+		}
+
+		[Fact]
+		public void ShortcutPreview_GoesToTheHostExceptDeleteWhileEditingText()
+		{
+			Keys seen = Keys.None;
+			m_Panel.KeyboardProcessor.OnPreviewCmdKey += e => { seen = e.Keys; return true; };
+			Assert.True(m_Panel.KeyboardProcessor.OnShortcutPreview(Keys.Control | Keys.C));
+			Assert.Equal(Keys.Control | Keys.C, seen);
+
+			m_Doc.Selection.Select(Shape(100, 100), false);
+			Key(Keys.Enter);
+			Assert.False(m_Panel.KeyboardProcessor.OnShortcutPreview(Keys.Delete));
+		}
+
+		[Fact]
+		public void Clipboard_CopyPasteAddsCopiesCutRemoves()
+		{
+			Shape(100, 100);
+			Shape(300, 100);
+			m_Doc.Selection.SelectAll(VisualObjectMask.All);
+
+			Assert.True(m_Doc.Clipboard.Copy());
+			Assert.True(m_Doc.Clipboard.CanPaste());
+			Assert.True(m_Doc.Clipboard.Paste());
+			Assert.Equal(4, m_Doc.Nodes.Count);
+
+			// the pasted copies are the new selection
+			Assert.True(m_Doc.Clipboard.Cut());
+			Assert.Equal(2, m_Doc.Nodes.Count);
+		}
+
+		#endregion
+
+		#region Dialogs
+
+		[Fact]
+		public void OptionsDialog_OkAppliesTheGridSettings()
+		{
+			Assert.False(m_Doc.m_Grid.Visible);
+			DialogResult result = WithDialog(m_Panel.DocumentManager.ShowOptionsDialog, dialog =>
+			{
+				Find<CheckBox>(dialog, "Visible").Checked = true;
+				Find<Button>(dialog, "OK").PerformClick();
+			});
+			Assert.Equal(DialogResult.OK, result);
+			Assert.True(m_Doc.m_Grid.Visible);
+		}
+
+		[Fact]
+		public void OptionsDialog_CancelKeepsTheDocument()
+		{
+			DialogResult result = WithDialog(m_Panel.DocumentManager.ShowOptionsDialog, dialog =>
+			{
+				Find<CheckBox>(dialog, "Visible").Checked = true;
+				Find<Button>(dialog, "Cancel").PerformClick();
+			});
+			Assert.Equal(DialogResult.Cancel, result);
+			Assert.False(m_Doc.m_Grid.Visible);
+		}
+
+		[Fact]
+		public void Wizard_FinishBuildsTheChosenTemplateIntoThePanel()
+		{
+			Shape(100, 100);
+			WithDialog(m_Panel.ShowWizard, dialog => Find<Button>(dialog, "Finish").PerformClick());
+			Assert.True(m_Doc.Nodes.Count > 1);
+			Assert.NotEmpty(m_Doc.Links.m_Collection);
+		}
+
+		[Fact]
+		public void ImageExportDialog_OpensOnTheExporterAndCloses()
+		{
+			Shape(100, 100);
+			NImageExport export = new NImageExport(m_Doc);
+			export.CustomRectangle = new RectangleF(0, 0, 200, 200);
+			bool loaded = false;
+			DialogResult result = WithDialog(export.ShowDialog, dialog =>
+			{
+				loaded = Find<Button>(dialog, "Copy To Clipboard") != null;
+				Find<Button>(dialog, "Close").PerformClick();
+			});
+			Assert.True(loaded);
+			Assert.Equal(DialogResult.Cancel, result);
+		}
+
+		#endregion
+	}
+}
