@@ -600,7 +600,8 @@ namespace ZenlaRen.Diagram
 			if (context == null)
 				return null;
 
-			object inst = context.Instance;
+			// a grid's root entry may give no instance: then the value is the edited object
+			object inst = context.Instance != null ? context.Instance : value;
 
 			PropertyDescriptorCollection coll = TypeDescriptor.GetProperties(inst,
 				new Attribute[] {new BrowsableAttribute(true)});

@@ -70,7 +70,8 @@ namespace ZenlaRen.Utility
 
 			Panel buttonPanel = new Panel();
 			buttonPanel.Dock = DockStyle.Bottom;
-			buttonPanel.Height = 36;
+			// as wide as the form, so the right-anchored buttons start where they are placed
+			buttonPanel.Size = new Size(ClientSize.Width, 36);
 
 			m_OkButton = new Button();
 			m_OkButton.Text = "OK";
@@ -106,14 +107,19 @@ namespace ZenlaRen.Utility
 			if (obj == null)
 				return null;
 
+			object copy;
 			ICloneable cloneable = obj as ICloneable;
 			if (cloneable != null)
-				return cloneable.Clone();
+				copy = cloneable.Clone();
+			else if (obj.GetType().IsSerializable)
+				copy = new NReflectorReplicator().Replicate(obj);
+			else
+				return obj;
 
-			if (obj.GetType().IsSerializable)
-				return new NReflectorReplicator().Replicate(obj);
-
-			return obj;
+			// like a loaded object, the copy rebuilds its non-serialized parts
+			if (copy is INRebindable)
+				((INRebindable)copy).CreateNonSerializedObjects();
+			return copy;
 		}
 
 		protected override void OnLoad(EventArgs e)
