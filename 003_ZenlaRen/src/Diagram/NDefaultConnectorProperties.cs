@@ -297,7 +297,7 @@ namespace ZenlaRen.Diagram
 				SizeF size = new SizeF(m_Size.Width, m_Size.Height);
 				size.Width = conv.ConvertX(m_MeasurementUnit, doc.m_MeasurementUnit, size.Width);
 				size.Height = conv.ConvertX(m_MeasurementUnit, doc.m_MeasurementUnit, size.Height);
-				con.Size = m_Size;
+				con.Size = size;
 			}
 
 			// apply XMoveable

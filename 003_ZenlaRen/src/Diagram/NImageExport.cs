@@ -20,13 +20,15 @@ namespace ZenlaRen.Diagram
         internal float m_fDpiY;
 
         /// <summary>Creates an exporter for the document; the resolution starts at that of the
-        /// document's render surface.</summary>
+        /// document's render surface, the custom rectangle at the document's bounds.</summary>
         public NImageExport(NDocument document) : base(document)
         {
             m_Document = document;
             NRenderSurfaceDescriptor desc = document.m_Manager.m_RenderSurfaceDescriptor;
             m_fDpiX = desc.DpiX;
             m_fDpiY = desc.DpiY;
+            // The custom area starts as the document's bounds (the dialog accepts no empty size).
+            m_CustomRect = document.Bounds;
         }
 
         public float DpiX

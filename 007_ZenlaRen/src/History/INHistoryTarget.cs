@@ -8,8 +8,8 @@ namespace ZenlaRen.History
 	[Flags]
 	public enum FieldCategoryMask
 	{
-		Appearance = 1,
-		AppearanceChange = Appearance,
+		/// <summary>Look only (visibility, hover, z-order): nothing to rebuild</summary>
+		AppearanceChange = 1,
 		Behaviour = 2,
 		Bounds = 4,
 		Constraints = 8,
@@ -19,6 +19,8 @@ namespace ZenlaRen.History
 		ZOrder = 128,
 		/// <summary>Changes after which paths and layout must be rebuilt</summary>
 		LayoutChange = Bounds | Geometry | Movement,
+		/// <summary>Look that moves or reshapes the object (connector style, location, size; tracked bounds and points)</summary>
+		Appearance = AppearanceChange | LayoutChange,
 		All = Appearance | Behaviour | Bounds | Constraints | Geometry | Locks | Movement | ZOrder
 	}
 

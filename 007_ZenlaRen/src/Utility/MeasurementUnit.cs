@@ -22,7 +22,7 @@ namespace ZenlaRen.Utility
 		Millimeters = Millimeter,
 		Metric = Millimeter,
 		Centimeter = 4,
-		/// <summary>1/100 inch (printer units)</summary>
+		/// <summary>Printer units (1/100 inch); the converter scales it like an inch, the callers apply the 100</summary>
 		HundredsOfAnInch = 5,
 		/// <summary>1/1440 inch</summary>
 		Twip = 6,

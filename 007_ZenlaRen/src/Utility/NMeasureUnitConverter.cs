@@ -74,7 +74,8 @@ namespace ZenlaRen.Utility
 				case MeasurementUnit.Inch: return 1f;
 				case MeasurementUnit.Millimeter: return 1f / 25.4f;
 				case MeasurementUnit.Centimeter: return 1f / 2.54f;
-				case MeasurementUnit.HundredsOfAnInch: return 1f / 100f;
+				// Callers scale printer hundredths by 100 themselves (PaperWidth, margins, print page), so the scale is that of an inch
+				case MeasurementUnit.HundredsOfAnInch: return 1f;
 				case MeasurementUnit.Twip: return 1f / 1440f;
 				case MeasurementUnit.Display:
 				case MeasurementUnit.DiagramUnit: return 1f / 96f;
