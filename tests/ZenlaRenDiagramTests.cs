@@ -157,17 +157,20 @@ namespace Wastecheck.Tests
 		public void ForceDirectedLayout_ConnectedNodesCloserThanUnconnectedWithoutOverlap()
 		{
 			NDocument doc = NewDocument();
-			Random rnd = new Random(1);
+			float[] x = { 0, 60, 70, 5, 150, 160 }, y = { 0, 10, 70, 60, 0, 40 };
 			NNode[] n = new NNode[6];
 			for (int i = 0; i < n.Length; i++)
-				n[i] = Shape(doc, rnd.Next(150), rnd.Next(150), i.ToString());
+				n[i] = Shape(doc, x[i], y[i], i.ToString());
 			// a ring of four and a separate pair
 			for (int i = 0; i < 4; i++)
 				doc.Links.AddLine(n[i], n[(i + 1) % 4]);
 			doc.Links.AddLine(n[4], n[5]);
-			doc.Selection.DeselectAll(VisualObjectMask.All);
-
-			doc.ApplyForceDirectedLayout(ForceDirectedLayoutRealization.FR);
+			// the nodes' own places are the start, so the result does not depend on chance
+			NFRForceDirectedLayout layout = new NFRForceDirectedLayout();
+			layout.UseRandomLocations = false;
+			layout.SpringLength = doc.DefaultForceDirectedLayoutProperties.SpringLength;
+			layout.Spacing = doc.DefaultForceDirectedLayoutProperties.Spacing;
+			layout.Apply(doc, LayoutTarget.Document);
 
 			Assert.True(Distance(n[0], n[1]) < Distance(n[0], n[2]));
 			Assert.True(Distance(n[4], n[5]) < Distance(n[4], n[0]));
@@ -193,6 +196,32 @@ namespace Wastecheck.Tests
 			new NOrganizationChartTemplate { SubTemplate = OrganizationChartSubTemplates.SingleParentVertical }.CreateTemplate(doc);
 			Assert.Equal(4, doc.Nodes.Count);
 			Assert.Equal(3, doc.Links.Count);
+		}
+
+		[Fact]
+		public void HVLinks_RunAxisParallelAroundTheirEndNodes()
+		{
+			foreach (LineLinkStyle style in new LineLinkStyle[] { LineLinkStyle.VH, LineLinkStyle.HVH })
+			{
+				NDocument doc = NewDocument();
+				NNode a = doc.Nodes.AddShape(new RectangleF(100, 50, 30, 20));
+				NNode b = doc.Nodes.AddShape(new RectangleF(20, 60, 30, 20));
+				NLineLink link = doc.Links.AddLine(style, a, b);
+				link.Reroute();
+
+				for (int i = 0; i < link.Points.Count; i++)
+				{
+					PointF p = link.Points[i];
+					foreach (NNode node in new NNode[] { a, b })
+					{
+						RectangleF inner = node.Bounds;
+						inner.Inflate(-0.5f, -0.5f);
+						Assert.False(inner.Contains(p), style + ": point " + p + " inside " + node.Bounds);
+					}
+					if (i > 0)
+						Assert.True(Math.Abs(p.X - link.Points[i - 1].X) < 0.01f || Math.Abs(p.Y - link.Points[i - 1].Y) < 0.01f, style + " bends off the axes");
+				}
+			}
 		}
 
 		[Fact]

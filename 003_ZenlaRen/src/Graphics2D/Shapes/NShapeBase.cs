@@ -188,12 +188,21 @@ namespace ZenlaRen.Graphics2D.Shapes
 		}
 
 		/// <summary>
-		/// The crossing of the segment centre-pt with the (flattened) path that lies nearest to pt;
-		/// the centre when the segment does not leave the outline.
+		/// The crossing of the ray from the centre through pt with the (flattened) path that lies
+		/// outermost; the centre when the ray meets no outline.
 		/// </summary>
 		protected static PointF OutlineIntersect(PointF pt, GraphicsPath path, NGRectangle rect)
 		{
 			PointF center = rect.GetCenterPoint();
+			// The ray goes on past pt out of the bounds, so a direction point inside the outline
+			// (the first bend of a short HV link leg) still finds the side it points to.
+			RectangleF bounds = rect.RectF;
+			float length = NGeometryObject.DistanceBetweenPoints(center, pt);
+			if (length > 0)
+			{
+				float k = (bounds.Width + bounds.Height) / length + 1;
+				pt = new PointF(center.X + (pt.X - center.X) * k, center.Y + (pt.Y - center.Y) * k);
+			}
 			NGLine ray = new NGLine(center, pt);
 			PointF best = center;
 			float bestDistance = float.MaxValue;
