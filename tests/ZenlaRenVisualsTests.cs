@@ -137,6 +137,24 @@ namespace Wastecheck.Tests
 		}
 
 		[Fact]
+		public void ShapeEditor_FillOpensInItsOwnEditorFromTheGrid()
+		{
+			NShapeNode shape = m_Doc.Nodes.AddShape(ShapeStyle.Rectangle, new RectangleF(50, 50, 100, 60));
+			Assert.True(WithDialog(shape.ShowEditor, dialog =>
+			{
+				NShapeNode copy = Edited<NShapeNode>(dialog);
+				object fill = EditProperty(copy, "FillEffect", inner =>
+				{
+					Edited<NFillEffect>(inner).Color = Color.Blue;
+					Click(inner, "OK");
+				});
+				TypeDescriptor.GetProperties(copy)["FillEffect"].SetValue(copy, fill);
+				Click(dialog, "OK");
+			}));
+			Assert.Equal(Color.Blue.ToArgb(), shape.FillEffect.Color.ToArgb());
+		}
+
+		[Fact]
 		public void LinkEditor_OkAppliesTheEditedStyle()
 		{
 			NShapeNode a = m_Doc.Nodes.AddShape(ShapeStyle.Rectangle, new RectangleF(50, 50, 100, 60));

@@ -10,6 +10,7 @@ namespace ZenlaRen.Standard
 	/// are recorded along the object's path in the target.
 	/// </summary>
 	[Serializable]
+	[System.ComponentModel.Editor(typeof(NObjectEditor), typeof(System.Drawing.Design.UITypeEditor))]
 	public abstract class NStyleObject : INRebindable
 	{
 		public NNestedObjectHistoryStubHolder m_HistoryStubHolder;
