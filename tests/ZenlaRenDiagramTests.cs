@@ -115,6 +115,19 @@ namespace Wastecheck.Tests
 			Assert.Equal(0, doc.Nodes.Count);
 			doc.History.Redo();
 			Assert.Equal(1, doc.Nodes.Count);
+
+			// a batch that adds nodes and a link between them goes and comes back as one step
+			doc.History.StartBatch("Add");
+			NNode b = doc.Nodes.AddShape(new RectangleF(100, 10, 20, 10));
+			NNode c = doc.Nodes.AddShape(new RectangleF(100, 60, 20, 10));
+			doc.Links.AddLine(b, c);
+			doc.History.EndBatch();
+			doc.History.Undo();
+			Assert.Equal(1, doc.Nodes.Count);
+			Assert.Equal(0, doc.Links.Count);
+			doc.History.Redo();
+			Assert.Equal(3, doc.Nodes.Count);
+			Assert.Same(c, ((NLink)doc.Links[0]).GetToNode());
 		}
 
 		static NDocument SmallTree(out NNode root, out NNode[] children)

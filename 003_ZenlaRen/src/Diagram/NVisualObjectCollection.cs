@@ -286,6 +286,12 @@ namespace ZenlaRen.Diagram
 			return GetCollection().m_Collection.Contains(target);
 		}
 
+		internal override bool AddsTarget
+		{
+			// Recorded before the object joins the collection: the snapshot says "absent".
+			get { return m_Snapshot != null && !(bool)m_Snapshot; }
+		}
+
 		protected override void Restore(INHistoryTarget target, object snapshot)
 		{
 			NVisualObjectCollection collection = GetCollection();

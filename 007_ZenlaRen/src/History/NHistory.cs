@@ -152,6 +152,11 @@ namespace ZenlaRen.History
 			record.Snapshot();
 			if (m_CurrentBatch != null)
 			{
+				// An object added in this batch comes and goes whole with its add record; changes
+				// made while it is set up are not recorded, since undoing them would reach an object
+				// that is half taken apart.
+				if (!record.AddsTarget && m_CurrentBatch.HasAdded(record.m_Target))
+					return;
 				m_CurrentBatch.m_Records.Add(record);
 				return;
 			}
@@ -295,6 +300,16 @@ namespace ZenlaRen.History
 		{
 			m_sName = sName;
 		}
+
+		internal bool HasAdded(INHistoryTarget target)
+		{
+			foreach (NHistoryRecord record in m_Records)
+			{
+				if (record.AddsTarget && record.m_Target == target)
+					return true;
+			}
+			return false;
+		}
 	}
 
 	/// <summary>One recorded change: a snapshot of the target's data that Swap exchanges with the current data.</summary>
@@ -320,6 +335,12 @@ namespace ZenlaRen.History
 		internal void Snapshot()
 		{
 			m_Snapshot = Capture(m_Target);
+		}
+
+		/// <summary>True for a record that brings its target into the document.</summary>
+		internal virtual bool AddsTarget
+		{
+			get { return false; }
 		}
 
 		/// <summary>Restores the snapshot and keeps the data it replaced for the opposite direction.</summary>
