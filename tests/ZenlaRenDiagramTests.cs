@@ -365,6 +365,26 @@ namespace Wastecheck.Tests
 			Assert.False(export.CanExportImage());
 		}
 
+		// Needs an installed printer: .ci/run sets up a PDF printer queue on a local CUPS server.
+		[Fact]
+		public void PrintManager_PreviewShowsThePageAndPrintGoesToThePrinter()
+		{
+			NDocument doc = NewDocument();
+			Shape(doc, 10, 10, "P").FillEffect.SetSolidColor(Color.Red);
+			NPrintManager manager = new NPrintManager(doc);
+			manager.GrayScale = false;
+			using (System.Windows.Forms.Panel panel = new System.Windows.Forms.Panel { Size = new Size(210, 297) })
+			using (Bitmap page = manager.RenderPreviewBitmap(panel))
+			{
+				bool red = false;
+				for (int x = 0; x < page.Width && !red; x++)
+					for (int y = 0; y < page.Height && !red; y++)
+						red = page.GetPixel(x, y).R > 200 && page.GetPixel(x, y).G < 80;
+				Assert.True(red);
+			}
+			Assert.True(manager.Print());
+		}
+
 		[Fact]
 		public void MeasurementUnits_PrinterHundredthsScaleLikeInchesForThePrintCode()
 		{

@@ -773,9 +773,7 @@ public class NPrintManager
 			NMeasureUnitConverter converter = new NMeasureUnitConverter();
 			// A converter built from this printer's measurement graphics is used, so margins match
 			// the printer's resolution.
-			Graphics graphics = printDocument.PrinterSettings.CreateMeasurementGraphics();
-			converter.InitFromGraphics(graphics);
-			graphics.Dispose();
+			InitFromPrinter(converter, printDocument);
 
 			//convert
 			MeasurementUnit documentMeasurementUnit = m_Document.m_MeasurementUnit;
@@ -806,10 +804,30 @@ public class NPrintManager
 		PrintDocument printDocument = new PrintDocument();
 		printDocument.PrinterSettings.PrinterName = m_sPrinterName;
 			
-		Graphics graph = printDocument.PrinterSettings.CreateMeasurementGraphics();
-		m_Converter.InitFromGraphics(graph);	
-		graph.Dispose();
+		InitFromPrinter(m_Converter, printDocument);
 	}//UpdateMeasureUnitConverter()
+
+	/// <summary>
+	/// Takes the printer's DPI from its measurement graphics; where the runtime has none (Mono),
+	/// from the printer's resolution.
+	/// </summary>
+	static void InitFromPrinter(NMeasureUnitConverter converter, PrintDocument printDocument)
+	{
+		Graphics graph;
+		try
+		{
+			graph = printDocument.PrinterSettings.CreateMeasurementGraphics();
+		}
+		catch(NotImplementedException)
+		{
+			PrinterResolution resolution = printDocument.DefaultPageSettings.PrinterResolution;
+			converter.DpiX = resolution.X > 0 ? resolution.X : 100;
+			converter.DpiY = resolution.Y > 0 ? resolution.Y : 100;
+			return;
+		}
+		converter.InitFromGraphics(graph);
+		graph.Dispose();
+	}
 
 	internal void UpdatePaperSize(float fWidth, float fHeight)
 	{
@@ -996,7 +1014,9 @@ public class NPrintManager
 												  e.MarginBounds.Height*fScaleY/100);
 
 		// Clipping to the visible area keeps the bitmap within the printable region of the paper.
-		RectangleF outBoundsF = RectangleF.Intersect(marginBoundsF,e.Graphics.VisibleClipBounds);
+		// (Mono's print graphics report an empty clip; the margin rectangle then stands as it is.)
+		RectangleF clipF = e.Graphics.VisibleClipBounds;
+		RectangleF outBoundsF = clipF.IsEmpty ? marginBoundsF : RectangleF.Intersect(marginBoundsF,clipF);
 
 		NRenderSurfaceDescriptor surface = new NRenderSurfaceDescriptor(e.Graphics.DpiX, e.Graphics.DpiY, outBoundsF.Size);
 
