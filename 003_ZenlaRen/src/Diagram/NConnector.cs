@@ -630,8 +630,8 @@ namespace ZenlaRen.Diagram
 			// one step.
 			if (m_Mode == ConnectorMode.Connected)
 				DetachFromNode();
-			m_Document.m_History.RecordFieldChange(this, "m_Mode") ;
 			m_Document.m_History.RecordFieldChange(this, "m_NodeId") ;
+			m_Document.m_History.RecordFieldChange(this, "m_Mode") ;
 			m_Mode = ConnectorMode.Connected ;
 			m_NodeId = node.m_UID ;
 			GetNode().ConnectConnector(m_UID);
