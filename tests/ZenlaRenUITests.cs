@@ -3,6 +3,7 @@ using System.Drawing;
 using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
+using static Wastecheck.Tests.Dialogs;
 using ZenlaRen.Diagram;
 using ZenlaRen.Diagram.WinForm;
 using ZenlaRen.Utility;
@@ -64,40 +65,6 @@ namespace Wastecheck.Tests
 		NShapeNode Shape(float x, float y)
 		{
 			return m_Doc.Nodes.AddShape(ShapeStyle.Rectangle, new RectangleF(x, y, 100, 60));
-		}
-
-		/// <summary>
-		/// Opens a modal dialog and, once it is shown, runs the action on it (the dialog is the
-		/// newest open form).
-		/// </summary>
-		static DialogResult WithDialog(Func<DialogResult> open, Action<Form> act)
-		{
-			Timer timer = new Timer { Interval = 50 };
-			Form before = Application.OpenForms[Application.OpenForms.Count - 1];
-			timer.Tick += delegate
-			{
-				Form dialog = Application.OpenForms[Application.OpenForms.Count - 1];
-				if (dialog == before || !dialog.Visible)
-					return;
-				timer.Stop();
-				act(dialog);
-			};
-			timer.Start();
-			try { return open(); }
-			finally { timer.Dispose(); }
-		}
-
-		static T Find<T>(Control parent, string text) where T : Control
-		{
-			foreach (Control c in parent.Controls)
-			{
-				if (c is T && c.Text == text)
-					return (T)c;
-				T found = Find<T>(c, text);
-				if (found != null)
-					return found;
-			}
-			return null;
 		}
 
 		#region Mouse

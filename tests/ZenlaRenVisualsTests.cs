@@ -7,6 +7,7 @@ using System.Reflection;
 using System.Windows.Forms;
 using System.Windows.Forms.Design;
 using Xunit;
+using static Wastecheck.Tests.Dialogs;
 using ZenlaRen.Diagram;
 using ZenlaRen.Diagram.VisualInterface;
 using ZenlaRen.Graphics2D;
@@ -44,37 +45,6 @@ namespace Wastecheck.Tests
 		{
 			m_Form.Close();
 			m_Form.Dispose();
-		}
-
-		/// <summary>Opens a modal dialog and runs the action on it once it is shown.</summary>
-		static T WithDialog<T>(Func<T> open, Action<Form> act)
-		{
-			Timer timer = new Timer { Interval = 50 };
-			Form before = Application.OpenForms[Application.OpenForms.Count - 1];
-			timer.Tick += delegate
-			{
-				Form dialog = Application.OpenForms[Application.OpenForms.Count - 1];
-				if (dialog == before || !dialog.Visible)
-					return;
-				timer.Stop();
-				act(dialog);
-			};
-			timer.Start();
-			try { return open(); }
-			finally { timer.Dispose(); }
-		}
-
-		static T Find<T>(Control parent, string text) where T : Control
-		{
-			foreach (Control c in parent.Controls)
-			{
-				if (c is T && (text == null || c.Text == text))
-					return (T)c;
-				T found = Find<T>(c, text);
-				if (found != null)
-					return found;
-			}
-			return null;
 		}
 
 		static void Click(Form dialog, string button)
