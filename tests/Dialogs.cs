@@ -1,5 +1,8 @@
 using System;
+using System.Drawing;
 using System.Windows.Forms;
+using ZenlaRen.Diagram;
+using ZenlaRen.Utility;
 
 namespace Wastecheck.Tests
 {
@@ -39,6 +42,31 @@ namespace Wastecheck.Tests
 					return found;
 			}
 			return null;
+		}
+	}
+
+	/// <summary>The window tests' host: a shown form with a ZenlaRenPanel in a scrolling panel, in pixels.</summary>
+	public abstract class PanelHost : IDisposable
+	{
+		protected readonly Form m_Form;
+		protected readonly ZenlaRenPanel m_Panel;
+
+		protected PanelHost()
+		{
+			m_Form = new Form { ClientSize = new Size(800, 600) };
+			Panel host = new Panel { Dock = DockStyle.Fill, AutoScroll = true };
+			m_Panel = new ZenlaRenPanel();
+			host.Controls.Add(m_Panel);
+			m_Form.Controls.Add(host);
+			m_Form.Show();
+			Application.DoEvents();
+			m_Panel.DocumentManager.Settings.MeasurementUnit = MeasurementUnit.Pixel;
+		}
+
+		public void Dispose()
+		{
+			m_Form.Close();
+			m_Form.Dispose();
 		}
 	}
 }

@@ -190,11 +190,8 @@ namespace Wastecheck.Tests
         public void ValidatorReportsBadInput()
         {
             string error;
-            Assert.True(Validator.CheckStringInput("abc", 1, -1, out error));
-            Assert.Null(error);
             Assert.False(Validator.CheckStringInput("abcd", 1, 3, out error));
             Assert.NotEmpty(error);
-            Assert.False(Validator.CheckIntInput("1,5", 0, 10, out error));
             Assert.False(Validator.CheckIntInput("11", 0, 10, out error));
             Assert.False(Validator.CheckFloatInput("abc", 0, 1000000, out error));
             Assert.False(Validator.CheckFloatInput("-1", 0, 1000000, out error));

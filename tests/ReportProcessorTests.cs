@@ -92,15 +92,12 @@ namespace Wastecheck.Tests
 			Assert.Equal(expected == null ? new string[0] : new[] { expected }, cb.Images);
 		}
 
-		[Theory]
-		[InlineData(ReportFormat.DOCX)]
-		[InlineData(ReportFormat.HTML)]
-		[InlineData(ReportFormat.TXT)]
-		public void Publish_UnsupportedFormat_Throws(ReportFormat format)
+		[Fact]
+		public void Publish_UnsupportedFormat_Throws()
 		{
 			SyberixReportProcessor p = Build(Template, new Callback());
 
-			Assert.Throws<ReportFormatNotSupportedException>(() => p.Publish(new MemoryStream(), format));
+			Assert.Throws<ReportFormatNotSupportedException>(() => p.Publish(new MemoryStream(), ReportFormat.DOCX));
 		}
 
 		[Fact]

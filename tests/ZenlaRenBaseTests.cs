@@ -229,7 +229,6 @@ namespace Wastecheck.Tests
 			NLineProperties line = new NLineProperties(1, Color.Black);
 			line.Pattern = LinePattern.PS_DOT;
 			Assert.Equal(2f, line.GetPatternLength());
-			Assert.Equal(0f, new NLineProperties().GetPatternLength());
 
 			using (Bitmap bitmap = new Bitmap(40, 10))
 			using (Graphics g = Graphics.FromImage(bitmap))

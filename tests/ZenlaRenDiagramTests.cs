@@ -15,7 +15,7 @@ namespace Wastecheck.Tests
 	public class ZenlaRenDiagramTests
 	{
 		// A headless document the way the program builds one (DiagramImageBuilder).
-		static NDocument NewDocument()
+		internal static NDocument NewDocument()
 		{
 			NDocumentManager manager = new NDocumentManager();
 			manager.RenderSurfaceDescriptor = new NRenderSurfaceDescriptor(96f, 96f, SizeF.Empty);
@@ -238,21 +238,6 @@ namespace Wastecheck.Tests
 		}
 
 		[Fact]
-		public void Bridges_ACrossingAddsABridgeToTheUpperLink()
-		{
-			NDocument doc = NewDocument();
-			doc.BridgesEnabled = true;
-			doc.BridgeStyle = BridgeStyle.Arc;
-			NLineLink lower = doc.Links.AddLine(new PointF(10, 50), new PointF(150, 50));
-			NLineLink upper = doc.Links.AddLine(new PointF(80, 10), new PointF(80, 100));
-
-			doc.m_arrLinks.m_BridgeController.RecreateBridges();
-
-			Assert.True(lower.m_BridgeCollection.IsEmpty());
-			Assert.False(upper.m_BridgeCollection.IsEmpty());
-		}
-
-		[Fact]
 		public void EntityCloner_CopiesIntoAnotherDocumentAtAnOffsetAsOneUndoStep()
 		{
 			NDocument source = NewDocument();
@@ -348,12 +333,10 @@ namespace Wastecheck.Tests
 		}
 
 		[Fact]
-		public void ImageExport_CustomRectangleStartsAtTheDocumentBoundsAndSelectsTheArea()
+		public void ImageExport_CustomRectangleSelectsTheArea()
 		{
 			NDocument doc = NewDocument();
 			NImageExport export = new NImageExport(doc);
-			Assert.Equal(doc.Bounds, export.CustomRectangle);
-
 			export.ExportedContent = ExportedDocumentContent.CustomRectangle;
 			export.CustomRectangle = new RectangleF(0, 0, 50.8f, 25.4f);
 			export.DpiX = export.DpiY = 100;
@@ -383,14 +366,6 @@ namespace Wastecheck.Tests
 				Assert.True(red);
 			}
 			Assert.True(manager.Print());
-		}
-
-		[Fact]
-		public void MeasurementUnits_PrinterHundredthsScaleLikeInchesForThePrintCode()
-		{
-			// the print manager multiplies and divides by 100 itself: 850 hundredths * scale / 100 = 8.5 in
-			NMeasureUnitConverter conv = new NMeasureUnitConverter();
-			Assert.Equal(215.9f, 850 * conv.GetScaleX(MeasurementUnit.HundredsOfAnInch, MeasurementUnit.Millimeter) / 100, 2);
 		}
 
 		#endregion

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Drawing;
 using System.Windows.Forms;
 using Xunit;
+using static Wastecheck.Tests.ZenlaRenDiagramTests;
 using ZenlaRen.Diagram;
 using ZenlaRen.Diagram.Format;
 using ZenlaRen.Diagram.WinForm;
@@ -14,16 +15,6 @@ namespace Wastecheck.Tests
 	/// <summary>Diagram jobs: link reversal, bridges, graph queries, batch formatting, defaults, autoscroll.</summary>
 	public class ZenlaRenJobsTests
 	{
-		static NDocument NewDocument()
-		{
-			NDocumentManager manager = new NDocumentManager();
-			manager.RenderSurfaceDescriptor = new NRenderSurfaceDescriptor(96f, 96f, SizeF.Empty);
-			manager.UpdateBackpointers(null);
-			manager.Reset();
-			manager.Settings.MeasurementUnit = MeasurementUnit.Millimeters;
-			return manager.Document;
-		}
-
 		[Fact]
 		public void Reverse_SwapsTheEndsAndUndoRedoReplayIt()
 		{

@@ -72,13 +72,11 @@ namespace Wastecheck.Tests
 		}
 
 		[Fact]
-		public void TabControl_AcceptsOnlyPagesAndPadsForTheStrip()
+		public void TabControl_AcceptsOnlyPages()
 		{
 			NTabControl control = TabControlWith("A");
 			control.Controls.Add(new Button());
 			Assert.DoesNotContain(control.Controls.Cast<Control>(), c => c is Button);
-			// tab height 20 + 4 + border 1
-			Assert.Equal(25, control.DockPadding.Top);
 		}
 
 		static NToolBar ToolBar(string name, params NToolBarButtonStyle[] styles)

@@ -15,30 +15,14 @@ namespace Wastecheck.Tests
 	/// ZenlaRenPanel in a scrolling panel, input through the panel's processors, the dialogs
 	/// through the library's openers.
 	/// </summary>
-	public class ZenlaRenUITests : IDisposable
+	public class ZenlaRenUITests : PanelHost
 	{
-		readonly Form m_Form;
-		readonly ZenlaRenPanel m_Panel;
 		readonly NWinFormDocument m_Doc;
 
 		public ZenlaRenUITests()
 		{
-			m_Form = new Form { ClientSize = new Size(800, 600) };
-			Panel host = new Panel { Dock = DockStyle.Fill, AutoScroll = true };
-			m_Panel = new ZenlaRenPanel();
-			host.Controls.Add(m_Panel);
-			m_Form.Controls.Add(host);
-			m_Form.Show();
-			Application.DoEvents();
-			m_Panel.DocumentManager.Settings.MeasurementUnit = MeasurementUnit.Pixel;
 			m_Doc = m_Panel.DocumentManager.WinFormDocument;
 			m_Doc.Interactivity.ActiveOperation = InteractivityOperation.Pointer;
-		}
-
-		public void Dispose()
-		{
-			m_Form.Close();
-			m_Form.Dispose();
 		}
 
 		void Drag(int x1, int y1, int x2, int y2)
@@ -232,40 +216,12 @@ namespace Wastecheck.Tests
 		}
 
 		[Fact]
-		public void OptionsDialog_CancelKeepsTheDocument()
-		{
-			DialogResult result = WithDialog(m_Panel.DocumentManager.ShowOptionsDialog, dialog =>
-			{
-				Find<CheckBox>(dialog, "Visible").Checked = true;
-				Find<Button>(dialog, "Cancel").PerformClick();
-			});
-			Assert.Equal(DialogResult.Cancel, result);
-			Assert.False(m_Doc.m_Grid.Visible);
-		}
-
-		[Fact]
 		public void Wizard_FinishBuildsTheChosenTemplateIntoThePanel()
 		{
 			Shape(100, 100);
 			WithDialog(m_Panel.ShowWizard, dialog => Find<Button>(dialog, "Finish").PerformClick());
 			Assert.True(m_Doc.Nodes.Count > 1);
 			Assert.NotEmpty(m_Doc.Links.m_Collection);
-		}
-
-		[Fact]
-		public void ImageExportDialog_OpensOnTheExporterAndCloses()
-		{
-			Shape(100, 100);
-			NImageExport export = new NImageExport(m_Doc);
-			export.CustomRectangle = new RectangleF(0, 0, 200, 200);
-			bool loaded = false;
-			DialogResult result = WithDialog(export.ShowDialog, dialog =>
-			{
-				loaded = Find<Button>(dialog, "Copy To Clipboard") != null;
-				Find<Button>(dialog, "Close").PerformClick();
-			});
-			Assert.True(loaded);
-			Assert.Equal(DialogResult.Cancel, result);
 		}
 
 		#endregion

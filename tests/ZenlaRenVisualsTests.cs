@@ -22,29 +22,13 @@ namespace Wastecheck.Tests
 	/// editors opened through ShowEditor or as a property grid opens a UITypeEditor, visuals
 	/// rendered into bitmaps, the image selector and the preview in a shown form.
 	/// </summary>
-	public class ZenlaRenVisualsTests : IDisposable
+	public class ZenlaRenVisualsTests : PanelHost
 	{
-		readonly Form m_Form;
-		readonly ZenlaRenPanel m_Panel;
 		readonly NDocument m_Doc;
 
 		public ZenlaRenVisualsTests()
 		{
-			m_Form = new Form { ClientSize = new Size(800, 600) };
-			Panel host = new Panel { Dock = DockStyle.Fill, AutoScroll = true };
-			m_Panel = new ZenlaRenPanel();
-			host.Controls.Add(m_Panel);
-			m_Form.Controls.Add(host);
-			m_Form.Show();
-			Application.DoEvents();
-			m_Panel.DocumentManager.Settings.MeasurementUnit = MeasurementUnit.Pixel;
 			m_Doc = m_Panel.DocumentManager.WinFormDocument;
-		}
-
-		public void Dispose()
-		{
-			m_Form.Close();
-			m_Form.Dispose();
 		}
 
 		static void Click(Form dialog, string button)
@@ -201,7 +185,8 @@ namespace Wastecheck.Tests
 			Assert.NotSame(m_Doc.Links, links);
 			m_Doc.Links = links;
 			// the copy has its bridge controller again: adding a link updates the bridges
-			Assert.NotNull(m_Doc.Links.AddLine(a, b));
+			m_Doc.Links.AddLine(a, b);
+			Assert.False(m_Doc.Links.AddLine(new PointF(225, 0), new PointF(225, 400)).m_BridgeCollection.IsEmpty());
 		}
 
 		[Fact]

@@ -207,7 +207,7 @@ namespace Wastecheck {
         internal void ExportImages() {
             String path = Environment.GetFolderPath(Environment.SpecialFolder.MyPictures);
             // Images go to Pictures\Abfallcheck. The folder is created when missing.
-            path = Path.Combine(path, "Abfallcheck\\");
+            path = Path.Combine(path, "Abfallcheck");
 
             if (!Directory.Exists(path)) {
                 Directory.CreateDirectory(path);

@@ -102,7 +102,7 @@ namespace Obrotro.Reporting
 			}
 			private String[] GetArguments(String s)
 			{
-				// Returns only the text between the first "(" and the next ")", split on commas;
+				// Returns the name before the first "(" and the text up to the next ")", split on commas;
 				// "Logo(30,20)" gives "Logo", "30", "20". Empty parentheses or a missing ")" give
 				// null.
 				int begin = s.IndexOf('(');

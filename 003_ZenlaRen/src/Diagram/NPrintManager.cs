@@ -42,6 +42,9 @@ public class NPrintManager
 	internal NDocument            m_Document;
 	internal NBitmapRenderer      m_Renderer;
 	internal NMeasureUnitConverter m_Converter;
+	// The printed page's bitmap: Mono's printer graphics read it only when the page ends, after
+	// OnPrintPage returns, so it must not be collected before.
+	internal Bitmap               m_PrintBitmap;
 
 	internal ArrayList            m_arrInstalledPrinters;
 	internal ArrayList            m_arrPaperSources;
@@ -1020,7 +1023,7 @@ public class NPrintManager
 
 		NRenderSurfaceDescriptor surface = new NRenderSurfaceDescriptor(e.Graphics.DpiX, e.Graphics.DpiY, outBoundsF.Size);
 
-		Bitmap printBitmap = RenderPrintBitmap(surface);
+		Bitmap printBitmap = m_PrintBitmap = RenderPrintBitmap(surface);
 		
 		if(printBitmap != null)
 		{
