@@ -269,5 +269,13 @@ namespace Wastecheck.Tests
 		}
 
 		#endregion
+
+		[Fact]
+		public void TextEditClosed_ViewHasTheFocusAgain()
+		{
+			m_Panel.ShowTextBox(Shape(100, 100));
+			m_Panel.HideTextBox(true);
+			Assert.True(m_Panel.Focused);
+		}
 	}
 }

@@ -234,6 +234,9 @@ namespace ZenlaRen.Diagram
 			string text = m_TextBox.Text;
 			// hiding ends the edit session (the box drops the edited object)
 			m_TextBox.Visible = false;
+			// Mono's container focuses its active control again, even hidden; removing the box clears it
+			Controls.Remove(m_TextBox);
+			Controls.Add(m_TextBox);
 			Focus();
 
 			if (applyText && obj != null && text != ((INTextProvider)obj).BoxText)
