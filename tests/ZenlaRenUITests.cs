@@ -277,5 +277,21 @@ namespace Wastecheck.Tests
 			m_Panel.HideTextBox(true);
 			Assert.True(m_Panel.Focused);
 		}
+
+		[Fact]
+		public void DrawnShape_StaysOnTheScreenWhenDeselected()
+		{
+			m_Doc.Interactivity.ActiveOperation = InteractivityOperation.CreateShapes;
+			Drag(100, 100, 200, 160);
+			m_Doc.Interactivity.ActiveOperation = InteractivityOperation.Pointer;
+			// a repaint still pending (a closed tooltip) goes before the partial one
+			m_Panel.Invalidate(new Rectangle(0, 0, 10, 10));
+			Click(400, 400);
+			using (Bitmap shot = new Bitmap(5, 1))
+			{
+				Graphics.FromImage(shot).CopyFromScreen(m_Panel.PointToScreen(new Point(98, 130)), Point.Empty, shot.Size);
+				Assert.NotEqual(shot.GetPixel(0, 0), shot.GetPixel(2, 0));
+			}
+		}
 	}
 }

@@ -156,12 +156,13 @@ namespace ZenlaRen.Diagram
 			if (!IsHandleCreated)
 				return;
 
-			m_Manager.m_Document.MakeDirtyByRect(rect);
 			Rectangle rcInvalid = Rectangle.Ceiling(rect.RectF);
 			rcInvalid.Inflate(1, 1);
 
 			// pending full repaints go first, so that the smart pass covers only this area
+			// (they clean all objects, so the area's objects are marked dirty after them)
 			Update();
+			m_Manager.m_Document.MakeDirtyByRect(rect);
 			m_SmartPaint.m_bSmart = true;
 			Invalidate(rcInvalid);
 			Update();
