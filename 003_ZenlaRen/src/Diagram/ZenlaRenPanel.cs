@@ -156,12 +156,13 @@ namespace ZenlaRen.Diagram
 			if (!IsHandleCreated)
 				return;
 
-			m_Manager.m_Document.MakeDirtyByRect(rect);
 			Rectangle rcInvalid = Rectangle.Ceiling(rect.RectF);
 			rcInvalid.Inflate(1, 1);
 
 			// pending full repaints go first, so that the smart pass covers only this area
+			// (they clean all objects, so the area's objects are marked dirty after them)
 			Update();
+			m_Manager.m_Document.MakeDirtyByRect(rect);
 			m_SmartPaint.m_bSmart = true;
 			Invalidate(rcInvalid);
 			Update();
@@ -234,6 +235,9 @@ namespace ZenlaRen.Diagram
 			string text = m_TextBox.Text;
 			// hiding ends the edit session (the box drops the edited object)
 			m_TextBox.Visible = false;
+			// Mono's container focuses its active control again, even hidden; removing the box clears it
+			Controls.Remove(m_TextBox);
+			Controls.Add(m_TextBox);
 			Focus();
 
 			if (applyText && obj != null && text != ((INTextProvider)obj).BoxText)
