@@ -244,8 +244,9 @@ namespace Wastecheck.Tests
 			m_Panel.Invalidate(new Rectangle(0, 0, 10, 10));
 			Click(400, 400);
 			using (Bitmap shot = new Bitmap(5, 1))
+			using (Graphics g = Graphics.FromImage(shot))
 			{
-				Graphics.FromImage(shot).CopyFromScreen(m_Panel.PointToScreen(new Point(98, 130)), Point.Empty, shot.Size);
+				g.CopyFromScreen(m_Panel.PointToScreen(new Point(98, 130)), Point.Empty, shot.Size);
 				Assert.NotEqual(shot.GetPixel(0, 0), shot.GetPixel(2, 0));
 			}
 		}
