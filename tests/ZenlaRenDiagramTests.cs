@@ -394,5 +394,26 @@ namespace Wastecheck.Tests
 		}
 
 		#endregion
+
+		[Fact]
+		public void Bridges_SwitchedOffForTheDocumentNoneIsDrawnAndSwitchedOnTheyComeBack()
+		{
+			NDocument doc = NewDocument();
+			doc.Links.AddLine(new PointF(10, 50), new PointF(150, 50));
+			NLineLink upper = doc.Links.AddLine(new PointF(80, 10), new PointF(80, 100));
+			NImageExport export = new NImageExport(doc);
+			export.DpiX = export.DpiY = 300;
+			export.ExportedContent = ExportedDocumentContent.CustomRectangle;
+			export.CustomRectangle = new RectangleF(60, 30, 40, 40);
+			foreach (bool on in new bool[] { false, true })
+			{
+				doc.BridgesEnabled = on;
+				doc.m_arrLinks.m_BridgeController.RecreateBridges();
+				Assert.Equal(on, !upper.m_BridgeCollection.IsEmpty());
+				// 3 px above the crossing (236, 236) the upper link runs straight or bends out in its bridge
+				Assert.Equal(on, export.RenderToBitmap().GetPixel(236, 233).R > 128);
+			}
+		}
+
 	}
 }

@@ -221,6 +221,7 @@ namespace ZenlaRen.Diagram
 
                 // extra settings
                 m_DocTarget.m_View.ViewStyle = ViewStyle.Normal;
+                m_DocTarget.m_BridgesEnabled = m_DocSource.m_BridgesEnabled;
                 // History is suspended so that render-time changes to the target, such as
                 // visibility and line widths, are not recorded as undoable actions.
                 m_DocTarget.History.Suspend = true;

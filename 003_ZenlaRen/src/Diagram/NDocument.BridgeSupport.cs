@@ -63,8 +63,8 @@ namespace ZenlaRen.Diagram
 		}
 
 		/// <summary>
-		/// Links are refreshed only when bridges are switched off. Switching them on marks the
-		/// document modified without refreshing.
+		/// Links are refreshed when bridges are switched off or on, so they drop or regain their
+		/// bridges.
 		/// </summary>
 		public bool BridgesEnabled
 		{
@@ -80,8 +80,7 @@ namespace ZenlaRen.Diagram
 				m_BridgesEnabled = value;
 
 				// Refreshing here lets links drop the bridges they already drew.
-				if (value == false)
-					NotifyAllLinks();
+				NotifyAllLinks();
 
 				SetDocumentModified(true);
 			}

@@ -630,7 +630,7 @@ namespace ZenlaRen.Diagram.Links
             // One bridge subset per segment is reset before any bridge is added, and this happens
             // even when bridges are off so that stale bridges are cleared.
             m_Link.m_BridgeCollection.InitSubsets(m_Link.m_Points.Count - 1);
-            if (m_Link.m_BridgeStyle == BridgeStyle.None)
+            if (m_Link.m_BridgeStyle == BridgeStyle.None || !m_Link.m_Document.m_BridgesEnabled)
             {
                 // Returns true when bridges existed before, so the caller learns that the drawing
                 // changed even though none remain.
