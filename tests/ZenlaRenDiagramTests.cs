@@ -415,5 +415,20 @@ namespace Wastecheck.Tests
 			}
 		}
 
+		[Fact]
+		public void ImageExport_LineIsAsWideInMillimetresAt300Dpi()
+		{
+			NDocument doc = NewDocument();
+			doc.Links.AddLine(new PointF(10, 50), new PointF(150, 50)).LineProps.Width = 10;
+			NImageExport export = new NImageExport(doc);
+			export.DpiX = export.DpiY = 300;
+			Bitmap bmp = export.RenderToBitmap();
+			int dark = 0;
+			for (int y = 0; y < bmp.Height; y++)
+				if (bmp.GetPixel(bmp.Width / 2, y).R < 128)
+					dark++;
+			// 10 px at 96 dpi are 31 px at 300 dpi
+			Assert.InRange(dark, 29, 33);
+		}
 	}
 }

@@ -491,9 +491,9 @@ namespace ZenlaRen.Diagram
         }
         internal void UpdateLineWidth()
         {
-            // The factor is the ratio of the target's vertical scale to the source's; for example,
-            // 2.0 / 1.0 doubles every width.
-            UpdateLineWidth(m_DocTarget.Mapper.m_fScaleY / m_DocSource.Mapper.m_fScaleY);
+            // The device already multiplies widths by the target's 2D scale (zoom and resolution),
+            // so the widths stay those of the source.
+            UpdateLineWidth(1);
         }
         internal void UpdateLineWidth(float factor)
         {
