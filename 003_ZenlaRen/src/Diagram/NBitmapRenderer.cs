@@ -221,6 +221,7 @@ namespace ZenlaRen.Diagram
 
                 // extra settings
                 m_DocTarget.m_View.ViewStyle = ViewStyle.Normal;
+                m_DocTarget.m_BridgesEnabled = m_DocSource.m_BridgesEnabled;
                 // History is suspended so that render-time changes to the target, such as
                 // visibility and line widths, are not recorded as undoable actions.
                 m_DocTarget.History.Suspend = true;
@@ -490,9 +491,9 @@ namespace ZenlaRen.Diagram
         }
         internal void UpdateLineWidth()
         {
-            // The factor is the ratio of the target's vertical scale to the source's; for example,
-            // 2.0 / 1.0 doubles every width.
-            UpdateLineWidth(m_DocTarget.Mapper.m_fScaleY / m_DocSource.Mapper.m_fScaleY);
+            // The device already multiplies widths by the target's 2D scale (zoom and resolution),
+            // so the widths stay those of the source.
+            UpdateLineWidth(1);
         }
         internal void UpdateLineWidth(float factor)
         {
