@@ -206,5 +206,21 @@ namespace Wastecheck.Tests
 				form.Close();
 			}
 		}
+
+		[Fact]
+		public void RedoOfAnUndoneLink_AttachesItToBothNodesAgain()
+		{
+			NDocument doc = NewDocument();
+			NNode a = doc.Nodes.AddShape(new RectangleF(10, 10, 20, 10));
+			NNode b = doc.Nodes.AddShape(new RectangleF(80, 60, 20, 10));
+			NLineLink link = doc.Links.AddLine(a, b);
+			doc.History.Undo();
+			doc.History.Redo();
+			Assert.Same(a, link.GetFromNode());
+			Assert.Same(b, link.GetToNode());
+			float y = link.Points[1].Y;
+			b.Bounds = new RectangleF(80, 100, 20, 10);
+			Assert.True(link.Points[1].Y > y + 30);
+		}
 	}
 }

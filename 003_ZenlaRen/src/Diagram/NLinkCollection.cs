@@ -288,9 +288,9 @@ namespace ZenlaRen.Diagram
 
 			// add connectors and attach them
 			NConnector cFrom = m_Document.Connectors.Add();
+			NConnector cTo = m_Document.Connectors.Add();
 			if (!cFrom.AttachToNode(nodeFrom))
 			{cFrom.Location = new NGRectangle(nodeFrom.Bounds).GetCenterPoint();}
-			NConnector cTo = m_Document.Connectors.Add();
 			if (!cTo.AttachToNode(nodeTo))
 			{cTo.Location = new NGRectangle(nodeTo.Bounds).GetCenterPoint();}
 
