@@ -222,5 +222,17 @@ namespace Wastecheck.Tests
 			b.Bounds = new RectangleF(80, 100, 20, 10);
 			Assert.True(link.Points[1].Y > y + 30);
 		}
+
+		[Fact]
+		public void HVLinks_AreCreatedWithTheRouteRerouteGives()
+		{
+			NDocument doc = NewDocument();
+			NNode a = doc.Nodes.AddShape(new RectangleF(10, 60, 30, 15));
+			NNode b = doc.Nodes.AddShape(new RectangleF(110, 82, 30, 15));
+			NLineLink link = doc.Links.AddLine(LineLinkStyle.HVH, a, b);
+			PointF bend = link.Points[1];
+			link.Reroute();
+			Assert.Equal(bend, link.Points[1]);
+		}
 	}
 }

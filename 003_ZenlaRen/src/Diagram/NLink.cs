@@ -72,6 +72,7 @@ namespace ZenlaRen.Diagram {
             // The points need the document's mapper before view points can be computed from model
             // points.
             m_Points.m_Mapper = m_Document.m_Mapper;
+            m_Points.UpdateMeasurementUnit(m_Document.m_MeasurementUnit, m_Document.m_Manager.m_UnitConverter);
             m_Points.UpdateViewFromModel();
 
         }
