@@ -300,5 +300,27 @@ namespace Wastecheck.Tests
 			Assert.True(column.EditAndCommit(grid, source, "Friday"));
 			Assert.Equal((int)DayOfWeek.Friday, Convert.ToInt32(table.Rows[0]["Day"]));
 		}
+
+		[Fact]
+		public void ComboBoxColumn_OpensEnumCellOnItsName()
+		{
+			DataTable table = new DataTable("T");
+			table.Columns.Add("Day", typeof(DayOfWeek));
+			table.Rows.Add(DayOfWeek.Friday);
+			DataGridTableStyle style = new DataGridTableStyle();
+			style.MappingName = "T";
+			style.GridColumnStyles.Add(new NDataGridComboBoxColumnStyle(new ArrayList(Enum.GetNames(typeof(DayOfWeek))), true));
+			style.GridColumnStyles[0].MappingName = "Day";
+			using (Form form = new Form())
+			{
+				DataGrid grid = new DataGrid();
+				grid.TableStyles.Add(style);
+				grid.DataSource = table;
+				form.Controls.Add(grid);
+				// shown, the grid opens the editor on its current cell
+				form.Show();
+				Assert.Equal("Friday", grid.Controls.OfType<ComboBox>().First().SelectedItem);
+			}
+		}
 	}
 }

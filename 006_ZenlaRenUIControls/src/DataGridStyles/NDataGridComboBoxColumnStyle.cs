@@ -39,6 +39,9 @@ namespace ZenlaRen.UIControls.DataGridStyles
 
 		private string GetText(object value)
 		{
+			// under Mono an enum column gives its values back as Int32: shown by member name
+			if (value is int && PropertyDescriptor != null && PropertyDescriptor.PropertyType.IsEnum)
+				value = Enum.ToObject(PropertyDescriptor.PropertyType, value);
 			return (value == null || value is DBNull) ? NullText : value.ToString();
 		}
 
