@@ -141,6 +141,11 @@ namespace Wastecheck.Tests
 			bar.AddToolBar(ToolBar("View", NToolBarButtonStyle.DropDown), -1);
 			bar.GetToolBar("View").Visible = false;
 			bar.Dock = DockStyle.Bottom;
+			NCommandManager manager = new NCommandManager();
+			NCommand open = new NCommand(3, "Open", NCommandType.Method);
+			manager.Add(open);
+			bar.CommandManager = manager;
+			bar.GetToolBar("Standard").Buttons[0].Command = open;
 
 			MemoryStream stream = new MemoryStream();
 			Assert.True(bar.SaveState(stream));
@@ -157,6 +162,8 @@ namespace Wastecheck.Tests
 			NToolBar standard = bar.GetToolBar("Standard"), format = bar.GetToolBar("Format");
 			Assert.Same(standard.Parent, format.Parent);
 			Assert.Equal(NToolBarButtonStyle.Separator, standard.Buttons[1].Style);
+			Assert.Same(open, standard.Buttons[0].Command);
+			Assert.Equal("Open", standard.Buttons[0].Text);
 			Assert.Equal(NToolBarButtonStyle.Toggle, format.Buttons[0].Style);
 			Assert.False(bar.GetToolBar("View").Visible);
 			Assert.True(standard.Visible);

@@ -552,6 +552,21 @@ namespace ZenlaRen.UIControls.CommandBars
 			}
 		}
 
+		/// <summary>
+		/// Gets or sets the manager whose commands the buttons of a loaded state get back by ID.
+		/// </summary>
+		public NCommandManager CommandManager
+		{
+			get
+			{
+				return m_Manager;
+			}
+			set
+			{
+				m_Manager = value;
+			}
+		}
+
 		[Browsable(false)]
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		public ArrayList ToolBars
