@@ -56,7 +56,6 @@ static class Program
 
 	static bool OnShortcut(KeyPreviewEventArgs e)
 	{
-		s_Panel.DocumentManager.Settings.MeasurementUnit = ZenlaRen.Utility.MeasurementUnit.Pixel;
 		NWinFormDocument doc = s_Panel.DocumentManager.WinFormDocument;
 		switch (e.Keys)
 		{
