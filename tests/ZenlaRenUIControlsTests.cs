@@ -139,6 +139,11 @@ namespace Wastecheck.Tests
 			bar.AddToolBar(ToolBar("View", NToolBarButtonStyle.DropDown), -1);
 			bar.GetToolBar("View").Visible = false;
 			bar.Dock = DockStyle.Bottom;
+			NCommandManager manager = new NCommandManager();
+			NCommand open = new NCommand(3, "Open", NCommandType.Method);
+			manager.Add(open);
+			bar.CommandManager = manager;
+			bar.GetToolBar("Standard").Buttons[0].Command = open;
 
 			MemoryStream stream = new MemoryStream();
 			Assert.True(bar.SaveState(stream));
@@ -155,6 +160,8 @@ namespace Wastecheck.Tests
 			NToolBar standard = bar.GetToolBar("Standard"), format = bar.GetToolBar("Format");
 			Assert.Same(standard.Parent, format.Parent);
 			Assert.Equal(NToolBarButtonStyle.Separator, standard.Buttons[1].Style);
+			Assert.Same(open, standard.Buttons[0].Command);
+			Assert.Equal("Open", standard.Buttons[0].Text);
 			Assert.Equal(NToolBarButtonStyle.Toggle, format.Buttons[0].Style);
 			Assert.False(bar.GetToolBar("View").Visible);
 			Assert.True(standard.Visible);
@@ -297,6 +304,28 @@ namespace Wastecheck.Tests
 			CurrencyManager source = (CurrencyManager)grid.BindingContext[table];
 			Assert.True(column.EditAndCommit(grid, source, "Friday"));
 			Assert.Equal((int)DayOfWeek.Friday, Convert.ToInt32(table.Rows[0]["Day"]));
+		}
+
+		[Fact]
+		public void ComboBoxColumn_OpensEnumCellOnItsName()
+		{
+			DataTable table = new DataTable("T");
+			table.Columns.Add("Day", typeof(DayOfWeek));
+			table.Rows.Add(DayOfWeek.Friday);
+			DataGridTableStyle style = new DataGridTableStyle();
+			style.MappingName = "T";
+			style.GridColumnStyles.Add(new NDataGridComboBoxColumnStyle(new ArrayList(Enum.GetNames(typeof(DayOfWeek))), true));
+			style.GridColumnStyles[0].MappingName = "Day";
+			using (Form form = new Form())
+			{
+				DataGrid grid = new DataGrid();
+				grid.TableStyles.Add(style);
+				grid.DataSource = table;
+				form.Controls.Add(grid);
+				// shown, the grid opens the editor on its current cell
+				form.Show();
+				Assert.Equal("Friday", grid.Controls.OfType<ComboBox>().First().SelectedItem);
+			}
 		}
 	}
 }
