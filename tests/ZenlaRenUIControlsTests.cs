@@ -275,17 +275,20 @@ namespace Wastecheck.Tests
 		class EditingColumn : NDataGridComboBoxColumnStyle
 		{
 			public EditingColumn(ArrayList items) : base(items, true) { }
-			public bool EditAndCommit(DataGrid grid, CurrencyManager source, string text)
+			/// <summary>Opens the editor on row 0 and gives its combo box.</summary>
+			public ComboBox Open(DataGrid grid, CurrencyManager source)
 			{
 				Edit(source, 0, new Rectangle(0, 0, 100, 20), false, null, true);
-				ComboBox combo = grid.Controls.OfType<ComboBox>().First();
-				combo.SelectedItem = text;
+				return grid.Controls.OfType<ComboBox>().First();
+			}
+			public bool Commit(CurrencyManager source)
+			{
 				return Commit(source, 0);
 			}
 		}
 
 		[Fact]
-		public void ComboBoxColumn_CommitsChosenNameAsEnumValue()
+		public void ComboBoxColumn_OpensOnTheCellsNameAndCommitsChosenNameAsEnumValue()
 		{
 			DataTable table = new DataTable("T");
 			table.Columns.Add("Day", typeof(DayOfWeek));
@@ -302,30 +305,11 @@ namespace Wastecheck.Tests
 			grid.DataSource = table;
 
 			CurrencyManager source = (CurrencyManager)grid.BindingContext[table];
-			Assert.True(column.EditAndCommit(grid, source, "Friday"));
+			ComboBox combo = column.Open(grid, source);
+			Assert.Equal("Monday", combo.SelectedItem);
+			combo.SelectedItem = "Friday";
+			Assert.True(column.Commit(source));
 			Assert.Equal((int)DayOfWeek.Friday, Convert.ToInt32(table.Rows[0]["Day"]));
-		}
-
-		[Fact]
-		public void ComboBoxColumn_OpensEnumCellOnItsName()
-		{
-			DataTable table = new DataTable("T");
-			table.Columns.Add("Day", typeof(DayOfWeek));
-			table.Rows.Add(DayOfWeek.Friday);
-			DataGridTableStyle style = new DataGridTableStyle();
-			style.MappingName = "T";
-			style.GridColumnStyles.Add(new NDataGridComboBoxColumnStyle(new ArrayList(Enum.GetNames(typeof(DayOfWeek))), true));
-			style.GridColumnStyles[0].MappingName = "Day";
-			using (Form form = new Form())
-			{
-				DataGrid grid = new DataGrid();
-				grid.TableStyles.Add(style);
-				grid.DataSource = table;
-				form.Controls.Add(grid);
-				// shown, the grid opens the editor on its current cell
-				form.Show();
-				Assert.Equal("Friday", grid.Controls.OfType<ComboBox>().First().SelectedItem);
-			}
 		}
 	}
 }
