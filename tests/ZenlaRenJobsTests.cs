@@ -225,5 +225,22 @@ namespace Wastecheck.Tests
 			link.Reroute();
 			Assert.Equal(bend, link.Points[1]);
 		}
+
+		[Fact]
+		public void DefaultStyleLine_NewLinksRunStraightFromTheFromEndToTheToEnd()
+		{
+			NDocument doc = NewDocument();
+			doc.Links.DefaultLineProps.Style = LineLinkStyle.Line;
+			NNode a = doc.Nodes.AddShape(new RectangleF(10, 10, 20, 10));
+			NNode b = doc.Nodes.AddShape(new RectangleF(80, 60, 20, 10));
+			foreach (NLineLink link in new NLineLink[] { doc.Links.AddLine(a, b), doc.Links.AddLine(LineLinkStyle.Line, a, b),
+				doc.Links.AddLine(LineLinkStyle.Line, new PointF(10, 100), new PointF(90, 120)) })
+			{
+				// two points in order on the way from the from connector to the to connector
+				PointF f = link.GetFromConnector().Location, p = link.Points[0], q = link.Points[1], t = link.GetToConnector().Location;
+				Assert.Equal(2, link.Points.Count);
+				Assert.True(f.X < p.X && p.X < q.X && q.X < t.X && f.Y < p.Y && p.Y < q.Y && q.Y < t.Y, f + " " + p + " " + q + " " + t);
+			}
+		}
 	}
 }

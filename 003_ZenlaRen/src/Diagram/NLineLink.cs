@@ -1033,8 +1033,9 @@ namespace ZenlaRen.Diagram
 			if (m_LinkImpl != null)
 			{
 				// The conversion check runs on the old implementation before it is replaced; when
-				// it cannot convert to the new style, the new one reroutes from scratch.
-				bConvert = m_LinkImpl.CanConvertTo(m_Style);
+				// it cannot convert to the new style, the new one reroutes from scratch. A new link
+				// has no points yet, so there is nothing to convert and it is routed first.
+				bConvert = m_LinkImpl.CanConvertTo(m_Style) && m_Points.Count != 0;
 			}
 
 			m_LinkImpl = ZenlaRenGraphicsDeviceGDI.CreateLinkImpl(m_Style);
