@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Drawing;
-using System.Windows.Forms;
 using Xunit;
 using static Wastecheck.Tests.ZenlaRenDiagramTests;
 using ZenlaRen.Diagram;
@@ -12,7 +11,7 @@ using ZenlaRen.Utility;
 
 namespace Wastecheck.Tests
 {
-	/// <summary>Diagram jobs: link reversal, bridges, graph queries, batch formatting, defaults, autoscroll.</summary>
+	/// <summary>Diagram jobs: link reversal, bridges, graph queries, batch formatting, defaults.</summary>
 	public class ZenlaRenJobsTests
 	{
 		[Fact]
@@ -164,38 +163,6 @@ namespace Wastecheck.Tests
 			NShapeNode b = doc.Nodes.AddShape(new RectangleF(10, 40, 20, 10));
 			Assert.Equal(Color.Green.ToArgb(), b.FillEffect.Color.ToArgb());
 			Assert.Equal("Neu", b.Text);
-		}
-
-		[Fact]
-		public void AutoScroller_ScrollsWhileThePointerIsPastTheViewEdge()
-		{
-			using (Form form = new Form { ClientSize = new Size(400, 300) })
-			{
-				Panel host = new Panel { Dock = DockStyle.Fill, AutoScroll = true };
-				ZenlaRenPanel panel = new ZenlaRenPanel();
-				host.Controls.Add(panel);
-				form.Controls.Add(host);
-				form.Show();
-				Application.DoEvents();
-				Assert.Equal(0, host.AutoScrollPosition.Y);
-
-				Rectangle view = host.RectangleToScreen(host.ClientRectangle);
-				panel.m_AutoScroller.AutoScroll(new Point(view.Left + 100, view.Bottom + 20));
-				DateTime end = DateTime.Now.AddMilliseconds(700);
-				while (DateTime.Now < end)
-					Application.DoEvents();
-				int scrolled = host.AutoScrollPosition.Y;
-				Assert.True(scrolled <= -80, "scrolled " + scrolled);
-				Assert.Equal(0, host.AutoScrollPosition.X);
-
-				// back inside the view the timer stops
-				panel.m_AutoScroller.AutoScroll(new Point(view.Left + 100, view.Top + 100));
-				end = DateTime.Now.AddMilliseconds(300);
-				while (DateTime.Now < end)
-					Application.DoEvents();
-				Assert.False(panel.m_AutoScroller.m_Timer.Enabled);
-				form.Close();
-			}
 		}
 
 		[Fact]

@@ -250,5 +250,28 @@ namespace Wastecheck.Tests
 				Assert.NotEqual(shot.GetPixel(0, 0), shot.GetPixel(2, 0));
 			}
 		}
+
+		[Fact]
+		public void AutoScroller_ScrollsWhileThePointerIsPastTheViewEdge()
+		{
+			ScrollableControl host = (ScrollableControl)m_Panel.Parent;
+			Assert.Equal(0, host.AutoScrollPosition.Y);
+
+			Rectangle view = host.RectangleToScreen(host.ClientRectangle);
+			m_Panel.m_AutoScroller.AutoScroll(new Point(view.Left + 100, view.Bottom + 20));
+			DateTime end = DateTime.Now.AddMilliseconds(700);
+			while (DateTime.Now < end)
+				Application.DoEvents();
+			int scrolled = host.AutoScrollPosition.Y;
+			Assert.True(scrolled <= -80, "scrolled " + scrolled);
+			Assert.Equal(0, host.AutoScrollPosition.X);
+
+			// back inside the view the timer stops
+			m_Panel.m_AutoScroller.AutoScroll(new Point(view.Left + 100, view.Top + 100));
+			end = DateTime.Now.AddMilliseconds(300);
+			while (DateTime.Now < end)
+				Application.DoEvents();
+			Assert.False(m_Panel.m_AutoScroller.m_Timer.Enabled);
+		}
 	}
 }
