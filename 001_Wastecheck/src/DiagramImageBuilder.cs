@@ -378,7 +378,10 @@ namespace Wastecheck
                 set
                 {
                     m_Link.Visible = value;
-                    m_ExportShape.Visible = value;
+                    if (m_ExportShape != null)
+                    {
+                        m_ExportShape.Visible = value;
+                    }
                     m_Label.Visible = value;
                 }
             }
