@@ -129,6 +129,13 @@ namespace Wastecheck.Tests
                 Assert.False(page.Validate());
 
                 Find<TextBox>(page, "txtCustCount").Text = string.Empty;
+                Assert.False(page.Validate());
+
+                Find<TextBox>(page, "txtMainActivity").Text = "Verkauf";
+                Find<TextBox>(page, "txtBranchAddress").Text = new string('a', doc.MasterData.BranchAddressColumn.MaxLength + 1);
+                Assert.False(page.Validate());
+
+                Find<TextBox>(page, "txtBranchAddress").Text = string.Empty;
                 Assert.True(page.Validate());
                 page.Apply(doc);
             }
@@ -181,6 +188,7 @@ namespace Wastecheck.Tests
                 Find<ComboBox>(wizard, "cboSector").Text = "Handel";
                 Find<TextBox>(wizard, "txtPerson").Text = "Max Muster";
                 Find<TextBox>(wizard, "txtContact").Text = "max@example.org";
+                Find<TextBox>(wizard, "txtMainActivity").Text = "Verkauf";
                 Find<Button>(wizard, "btnNext").PerformClick();
                 Assert.IsType<Page3>(wizard.CurrentPage);
             }
