@@ -43,7 +43,7 @@ namespace Wastecheck
             }
             catch
             {
-                return -32768;
+                return int.MinValue;
             }
         }
 
