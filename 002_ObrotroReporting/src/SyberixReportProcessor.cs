@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Globalization;
 using System.Drawing.Imaging;
 using Siberix.Report;
 using Siberix.Report.Text;
@@ -43,9 +44,9 @@ namespace Obrotro.Reporting
 				try
 				{
 					if (arguments.Length > 1)
-						width = System.Convert.ToSingle(arguments[1]);
+						width = System.Convert.ToSingle(arguments[1], CultureInfo.InvariantCulture);
 					if (arguments.Length > 2)
-						height = System.Convert.ToSingle(arguments[2]);
+						height = System.Convert.ToSingle(arguments[2], CultureInfo.InvariantCulture);
 				}
 				catch (FormatException) { return; }
 				catch (OverflowException) { return; }
@@ -76,9 +77,9 @@ namespace Obrotro.Reporting
 				try
 				{
 					if (arguments.Length > 1)
-						width = System.Convert.ToSingle(arguments[1]);
+						width = System.Convert.ToSingle(arguments[1], CultureInfo.InvariantCulture);
 					if (arguments.Length > 2)
-						height = System.Convert.ToSingle(arguments[2]);
+						height = System.Convert.ToSingle(arguments[2], CultureInfo.InvariantCulture);
 				}
 				catch (FormatException) { return; }
 				catch (OverflowException) { return; }
