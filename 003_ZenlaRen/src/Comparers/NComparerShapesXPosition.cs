@@ -25,13 +25,13 @@ namespace ZenlaRen.Comparers
 			if (rect1.X < rect2.X)
 				return -1;
 
-			// At equal X, equal Y still returns 1 and never 0, so Compare(a, a) is 1. For NaN
+			// At equal X, equal Y falls through and returns 0, so Compare(a, a) is 0. For NaN
 			// coordinates every test fails and 0 is returned.
 			if (rect1.X == rect2.X)
 			{
 				if (rect1.Y < rect2.Y)
 					return -1;
-				else
+				else if (rect1.Y > rect2.Y)
 					return 1;
 			}
 			return 0;
