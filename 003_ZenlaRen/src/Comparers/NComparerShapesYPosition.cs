@@ -12,8 +12,7 @@ namespace ZenlaRen.Comparers
 		#region IComparer Members
 
 		/// <summary>
-		/// Orders nodes by top edge, then by left edge. Equal positions return 1 and never 0, as in
-		/// the X comparer.
+		/// Orders nodes by top edge, then by left edge. Equal positions return 0.
 		/// </summary>
 		public int Compare(object x, object y)
 		{
@@ -30,7 +29,7 @@ namespace ZenlaRen.Comparers
 			{
 				if (rect1.X < rect2.X)
 					return -1;
-				else
+				if (rect1.X > rect2.X)
 					return 1;
 			}
 			return 0;
