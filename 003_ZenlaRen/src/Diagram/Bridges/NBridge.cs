@@ -137,11 +137,12 @@ namespace ZenlaRen.Diagram.Bridges
 		}
 
 		/// <summary>
-		/// Only the control points move. The intersection point that Arc and Roof use stays where
-		/// it was.
+		/// The control points and the intersection point that Arc and Roof use all move by the
+		/// same offset.
 		/// </summary>
 		public void Translate(float dx, float dy)
 		{
+			m_IntersectionPoint = new PointF(m_IntersectionPoint.X + dx, m_IntersectionPoint.Y + dy);
 			m_ControlPoints[0] = new PointF(m_ControlPoints[0].X + dx, m_ControlPoints[0].Y + dy);
 			m_ControlPoints[1] = new PointF(m_ControlPoints[1].X + dx, m_ControlPoints[1].Y + dy);
 		}
