@@ -193,6 +193,7 @@ namespace ZenlaRen.Diagram.Format
                 else
                 {
                     positions = GetPositions(connectedRegion);
+                    m_Convertor.SetConvertion(m_MeasurementUnit, ZenlaRen.Utility.MeasurementUnit.Pixel);
                     ConvertPosition(positions, m_Convertor);
                 }
                 SymmetricalLayout(connectedRegion, positions);
@@ -308,7 +309,6 @@ namespace ZenlaRen.Diagram.Format
             {
                 document.m_Manager.LockRefresh = false;
                 Cursor.Current = prev;
-                prev.Dispose();
             }
         }
     }
