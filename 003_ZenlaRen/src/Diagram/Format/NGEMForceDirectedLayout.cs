@@ -211,7 +211,7 @@ namespace ZenlaRen.Diagram.Format
 				{
 					last = w;
 				}
-				if (m_arrGEMNodes[last].Mark < max)
+				if (w == m_nFlag && m_arrGEMNodes[last].Mark < max)
 				{
 					max = m_arrGEMNodes[last].Mark;
 					v1 = v;
@@ -405,12 +405,13 @@ namespace ZenlaRen.Diagram.Format
 						}
 						else
 						{
+							int other = w;
 							if (w == v)
 							{
-								w = u1;
+								other = u1;
 							}
-							s.X = p.X - m_arrGEMNodes[w].Location.X;
-							s.Y = p.Y - m_arrGEMNodes[w].Location.Y;
+							s.X = p.X - m_arrGEMNodes[other].Location.X;
+							s.Y = p.Y - m_arrGEMNodes[other].Location.Y;
 							d = (int)((s.X*s.X+ s.Y*s.Y) / m_arrGEMNodes[v].Mass);
 							d = Math.Min(d,s_nMaxAttract);
 							i.X = (int)(i.X - s.X * d/m_fElensqr);
