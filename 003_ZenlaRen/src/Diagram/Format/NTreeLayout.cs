@@ -868,7 +868,6 @@ namespace ZenlaRen.Diagram.Format
 			document.m_Manager.LockRefresh = false;
 			// Refresh and cursor are restored even after a failure.
 			Cursor.Current = wasCursor;
-			wasCursor.Dispose();
 			}
 		}
 	}
