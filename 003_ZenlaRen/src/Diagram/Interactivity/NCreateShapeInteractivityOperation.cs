@@ -123,10 +123,13 @@ namespace ZenlaRen.Diagram.Interactivity
             return true;
         }
         /// <summary>
-        /// Nothing is rolled back here; suspended history and the preview shape stay as they are.
+        /// Resumes history and drops the preview shape without adding a node.
         /// </summary>
         public override bool Rollback()
 	    {
+            base.Rollback();
+            m_History.InternalSuspend = false;
+            m_NewShape = null;
 		    return true;
 	    }
         public override bool GetCursor(ref Cursor cursor)
