@@ -299,7 +299,7 @@ namespace ZenlaRen.Diagram.Links
 				MarkNoDirChangeXLine(BPGridLine.b2FarX, 
 					new BPGridLine[] { BPGridLine.b1CenterY, BPGridLine.b1NearY });
 				MarkNoDirChangeYLine(BPGridLine.b1FarY, 
-					new BPGridLine[] { BPGridLine.b1CenterX, default(BPGridLine) });
+					new BPGridLine[] { BPGridLine.b1CenterX, BPGridLine.b1FarX });
 			}
 		}
 
