@@ -512,10 +512,11 @@ namespace ZenlaRen.Diagram
                         nLineLink.LineProps.Width = Math.Max((int)(nSrcLink.LineProps.Width * factor), 1);
                     // Adjust border of the port
                     NLineProperties portLines = nLineLink.TextProperties.Backplane.StandardFrame.Border;
-                    // The port border is scaled from its current target value, so each call
-                    // multiplies it again.
-                    if (portLines.Width > 0)
-                        portLines.Width = Math.Max((int)(portLines.Width * factor), 1);
+                    // The port border is scaled from the source port border, so repeated calls
+                    // do not add up.
+                    NLineProperties srcPortLines = nSrcLink.TextProperties.Backplane.StandardFrame.Border;
+                    if (srcPortLines.Width > 0)
+                        portLines.Width = Math.Max((int)(srcPortLines.Width * factor), 1);
                 }
             }
 
@@ -535,9 +536,9 @@ namespace ZenlaRen.Diagram
                         nShapeNode.Border.Width = Math.Max((int)(nSrcNode.Border.Width * factor), 1);
                         if (nShapeNode.Border.Pattern != LinePattern.Solid)
                         {
-                            // The dash factor is scaled from its current value, so it builds up
-                            // over calls and can truncate to 0.
-                            nShapeNode.Border.Factor = (int)(nShapeNode.Border.Factor * factor);
+                            // The dash factor is scaled from the source value, so it does not
+                            // build up over calls.
+                            nShapeNode.Border.Factor = (int)(nSrcNode.Border.Factor * factor);
                         }
                     }
                 }
