@@ -315,9 +315,8 @@ namespace ZenlaRen.Diagram
 			if (!m_bYMoveable)
 				ptToTest.Y = m_Location.View.Y;
 			NNode node = (NNode)m_Document.m_ZOrder.GetFirstFromPoint(ptToTest , VisualObjectMask.Node, false);
-			// Leaving every node undocks; hovering over any node tries to dock, and AttachToNode
-			// itself refuses nodes that are not connectable.
-			if (node == null)
+			// Leaving every connectable node undocks; hovering over a connectable node tries to dock.
+			if ((node == null) || (!node.m_bConnectable))
 				DetachFromNode();
 			else
 				AttachToNode(node) ;
