@@ -160,8 +160,8 @@ namespace ZenlaRen.Diagram
 		{
 			if (m_Document != null)
 			{
-				// Scales from the stored unit to the document's current unit; m_MeasurementUnit is
-				// not updated here, so a second call scales again.
+				// Scales from the stored unit to the document's current unit, then records that
+				// unit in m_MeasurementUnit.
 				m_Spacing.Width *= conv.GetScaleX(m_MeasurementUnit, m_Document.m_MeasurementUnit);
 				m_Spacing.Height *= conv.GetScaleY(m_MeasurementUnit, m_Document.m_MeasurementUnit);
 
@@ -169,6 +169,7 @@ namespace ZenlaRen.Diagram
 				m_InitialPosition.Y	*= conv.GetScaleY(m_MeasurementUnit, m_Document.m_MeasurementUnit);
 
 				m_fSpringLength	*= conv.GetScaleX(m_MeasurementUnit, m_Document.m_MeasurementUnit);
+				m_MeasurementUnit = m_Document.m_MeasurementUnit;
 
 			}
 			else
