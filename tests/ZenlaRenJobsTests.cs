@@ -163,6 +163,11 @@ namespace Wastecheck.Tests
 			NShapeNode b = doc.Nodes.AddShape(new RectangleF(10, 40, 20, 10));
 			Assert.Equal(Color.Green.ToArgb(), b.FillEffect.Color.ToArgb());
 			Assert.Equal("Neu", b.Text);
+
+			// the line text's reset value is null, and a link then gets no text
+			lines.Text = null;
+			lines.ApplyText = true;
+			Assert.Equal("", doc.Links.AddLine(a, b).Text);
 		}
 
 		[Fact]

@@ -281,7 +281,7 @@ namespace ZenlaRen.Diagram
 				link.m_Shadow.InitFromShadow( this.m_Shadow );
 
 			if (this.m_bApplyText)
-				link.Text = (string)this.m_sText.Clone();
+				link.Text = (this.m_sText == null) ? "" : (string)this.m_sText.Clone();
 
 			if (this.m_bApplyTextPosition)
 				link.TextPosition = this.m_TextPosition;
