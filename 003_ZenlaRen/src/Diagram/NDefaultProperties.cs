@@ -500,10 +500,17 @@ namespace ZenlaRen.Diagram
 		/// </summary>
 		public virtual bool SaveToFile(string filePath)
 		{
+			System.IO.MemoryStream buffer = new System.IO.MemoryStream();
+			bool bIsSaved = SaveToStream(buffer);
+			if (!bIsSaved)
+			{
+				return false;
+			}
+
 			System.IO.Stream stream = new System.IO.FileStream(filePath, System.IO.FileMode.Create,
 				System.IO.FileAccess.Write, System.IO.FileShare.None); 
 
-			bool bIsSaved = SaveToStream(stream);
+			buffer.WriteTo(stream);
 
 			stream.Close();
 
