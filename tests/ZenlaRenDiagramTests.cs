@@ -160,6 +160,14 @@ namespace Wastecheck.Tests
 			}
 			Assert.True(children[0].Bounds.Right < children[1].Bounds.Left);
 			Assert.True(children[1].Bounds.Right < children[2].Bounds.Left);
+
+			// the layout defaults keep their lengths through two changes of the document's unit
+			SizeF tree = doc.DefaultTreeLayoutProperties.Spacing;
+			float spring = doc.DefaultForceDirectedLayoutProperties.SpringLength;
+			doc.m_Manager.Settings.MeasurementUnit = MeasurementUnit.Inch;
+			doc.m_Manager.Settings.MeasurementUnit = MeasurementUnit.Centimeter;
+			Assert.Equal(tree.Width / 10, doc.DefaultTreeLayoutProperties.Spacing.Width, 3);
+			Assert.Equal(spring / 10, doc.DefaultForceDirectedLayoutProperties.SpringLength, 3);
 		}
 
 		#endregion

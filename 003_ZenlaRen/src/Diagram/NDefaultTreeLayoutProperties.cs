@@ -249,6 +249,8 @@ namespace ZenlaRen.Diagram
 
 				m_InitialPosition.X *= conv.GetScaleX(m_MeasurementUnit, m_Document.m_MeasurementUnit);				
 				m_InitialPosition.Y *= conv.GetScaleY(m_MeasurementUnit, m_Document.m_MeasurementUnit);
+
+				m_MeasurementUnit = m_Document.m_MeasurementUnit;
 			}
 			else
 			{
