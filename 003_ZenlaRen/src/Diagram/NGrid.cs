@@ -144,15 +144,19 @@ namespace ZenlaRen.Diagram
             if (!m_bSnap)
                 return pt;
             // Casting to int truncates toward zero, and the remainder keeps the sign of the
-            // offset, so points left of or above the origin are only ever moved toward it.
+            // offset, so a negative remainder is rounded away from the origin separately.
             int gapX = (int)((pt.X - m_Origin.m_View.X) / m_CellSize.m_View.Width);
             int gapY = (int)((pt.Y - m_Origin.m_View.Y) / m_CellSize.m_View.Height);
             float remainderX = (pt.X - m_Origin.m_View.X) % m_CellSize.m_View.Width;
             float remainderY = (pt.Y - m_Origin.m_View.Y) % m_CellSize.m_View.Height;
             if (remainderX > m_CellSize.View.Width / 2)
                 gapX++;
+            else if (remainderX < -m_CellSize.View.Width / 2)
+                gapX--;
             if (remainderY > m_CellSize.View.Height / 2)
                 gapY++;
+            else if (remainderY < -m_CellSize.View.Height / 2)
+                gapY--;
             PointF newPoint = new PointF(
                 m_Origin.m_View.X + gapX * m_CellSize.m_View.Width,
                 m_Origin.m_View.Y + gapY * m_CellSize.m_View.Height
@@ -174,8 +178,12 @@ namespace ZenlaRen.Diagram
             float remainderY = (pt.Y - m_Origin.m_Model.Y) % m_CellSize.m_Model.Height;
             if (remainderX > m_CellSize.Model.Width / 2)
                 gapX++;
+            else if (remainderX < -m_CellSize.Model.Width / 2)
+                gapX--;
             if (remainderY > m_CellSize.Model.Height / 2)
                 gapY++;
+            else if (remainderY < -m_CellSize.Model.Height / 2)
+                gapY--;
             PointF newPoint = new PointF(
                 m_Origin.m_Model.X + gapX * m_CellSize.m_Model.Width,
                 m_Origin.m_Model.Y + gapY * m_CellSize.m_Model.Height
