@@ -132,7 +132,7 @@ namespace ZenlaRen.Diagram {
         }
 
         public void ApplyPoints(NLink src) {
-            // Uses the reverse-link history label, and the batch is not ended in this method.
+            // Uses the reverse-link history label, and the batch is ended once the points are replaced.
             m_Document.m_History.StartSingleTargetBatch(this, NDocumentHistory.s_sReverseLink);
             m_Document.m_History.RecordFieldChange(this, "m_Points");
             
@@ -142,6 +142,7 @@ namespace ZenlaRen.Diagram {
             for (int i = 0;i < src.m_Points.m_ModelPoints.Count;++i) {
                 m_Points.AddModel(((PointF)src.m_Points.m_ModelPoints[i]));
             }
+            m_Document.m_History.EndBatch();
             StartCascadeUpdate();
             m_Document.m_Manager.SmartRefresh();
         }
