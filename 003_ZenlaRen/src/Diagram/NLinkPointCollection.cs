@@ -76,9 +76,9 @@ namespace ZenlaRen.Diagram
             if (!CanModify) {
                 return false;
             }
-            if (index == 0) {
-                // Index 0 is refused because the start point must stay owned by the
-                // from-connector; inserting at Count is not refused.
+            if (index == 0 || index == Count) {
+                // Index 0 and Count are refused because the end points must stay owned by
+                // their connectors.
                 return false; //can't insert at that index
             }
             return true; //will work
