@@ -110,14 +110,14 @@ public class NPrintManager
 			// The name is stored before the lists are rebuilt, because the enumeration methods
 			// read m_sPrinterName.
 			m_sPrinterName = value;
+			// The converter is reinitialised from the new printer's measurement graphics so later
+			// unit conversions use that printer's resolution.
+			UpdateMeasureUnitConverter();
 			EnumeratePaperSizes(m_arrPaperSizes,true);
 			EnumeratePaperSources(m_arrPaperSources);
 			// Printer defaults are loaded after the paper lists are rebuilt, because the PaperSize
 			// and PaperSource setters validate against those lists.
 			LoadPrinterDefaultSettings(m_sPrinterName);
-			// The converter is reinitialised from the new printer's measurement graphics so later
-			// unit conversions use that printer's resolution.
-			UpdateMeasureUnitConverter();
 		}
 	}//PrinterName{}
 
@@ -944,7 +944,7 @@ public class NPrintManager
 
 		NPage documentPage = m_Renderer.m_DocTarget.m_Page;
 		documentPage.LeftMargin = 0;
-		documentPage.RightMargin = 1;
+		documentPage.RightMargin = 0;
 		documentPage.TopMargin = 0;
 		documentPage.BottomMargin = 0;
 		// A white border follows the common settings that set it to black, so no frame appears on
