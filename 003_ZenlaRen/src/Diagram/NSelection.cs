@@ -384,8 +384,7 @@ namespace ZenlaRen.Diagram
 
 			// Slave updates are held back during the loop and run once afterwards.
 			m_bUpdateSlaveObjects = false;
-			// This raises the nesting count without a matching FireBatchEnd here, so after this
-			// call the count stays above zero.
+			// This raises the nesting count; the matching FireBatchEnd follows the loop.
 			FireBatchStart();
 			ArrayList arrAll = m_Document.GetObjects(mask);
 			
@@ -393,6 +392,7 @@ namespace ZenlaRen.Diagram
 			{
 				if ( visObj.Selected ) visObj.Selected = false;
 			}
+			FireBatchEnd();
 			
 			m_bUpdateSlaveObjects = true;
 			UpdateSlaveObjects();
