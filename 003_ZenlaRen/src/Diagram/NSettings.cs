@@ -18,7 +18,7 @@ namespace ZenlaRen.Diagram
 		internal MeasurementUnit m_MeasurementUnit = MeasurementUnit.Metric;
 		internal bool m_bUseAntialiasing = true;
 		internal Color m_BackColor = SystemColors.Control;
-		internal TrackersStyle m_TrackersStyle = TrackersStyle.HatchedWhite;
+		internal TrackersStyle m_TrackersStyle = TrackersStyle.SlimGreen;
 
 		// non serializable fields
 		[NonSerialized()]
