@@ -807,7 +807,10 @@ namespace ZenlaRen.Diagram.VisualInterface
 				CopyToClipboard.Enabled = false;
 			}
 
+			Image oldImage = PreviewPictureBox.Image;
 			PreviewPictureBox.Image = bmp;
+			if ( oldImage != null && oldImage != bmp )
+				oldImage.Dispose();
 		}
 
 		private void CopyToClipboard_Click(object sender, System.EventArgs e)
