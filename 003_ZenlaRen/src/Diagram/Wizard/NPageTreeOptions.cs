@@ -276,14 +276,14 @@ namespace ZenlaRen.Diagram.Wizard
 			}
 
 			m_TotalShapeCount = NTreeTemplate.CalculateTotalShapesCount((int)numericUpDownLevels.Value, (int)numericUpDownBranchItems.Value);
-			// Past the cap, roll Levels back by one instead of accepting the value. That
+			// Past the cap, roll Levels back one step at a time until the count fits. Each
 			// assignment raises this handler again, which the flag set first turns into a no-op.
-			// The label and diagram keep the last accepted count.
-			if (m_TotalShapeCount > m_MaxShapeCount)
+			// The label and diagram then show the reduced count.
+			while (m_TotalShapeCount > m_MaxShapeCount)
 			{
 				m_bReturn = true;
 				numericUpDownLevels.Value--;
-				return;
+				m_TotalShapeCount = NTreeTemplate.CalculateTotalShapesCount((int)numericUpDownLevels.Value, (int)numericUpDownBranchItems.Value);
 			}
 			
 			labelTotalShapes.Text = m_TotalShapeCount.ToString();
@@ -301,13 +301,14 @@ namespace ZenlaRen.Diagram.Wizard
 			}
 
 			m_TotalShapeCount = NTreeTemplate.CalculateTotalShapesCount((int)numericUpDownLevels.Value, (int)numericUpDownBranchItems.Value);
-			// Past the cap, roll Branch Items back by one. The flag must be set before the
-			// assignment, because the assignment fires this handler again synchronously.
-			if (m_TotalShapeCount > m_MaxShapeCount)
+			// Past the cap, roll Branch Items back one step at a time until the count fits. The
+			// flag must be set before each assignment, because the assignment fires this handler
+			// again synchronously.
+			while (m_TotalShapeCount > m_MaxShapeCount)
 			{
 				m_bReturn = true;
 				numericUpDownBranchItems.Value--;
-				return;
+				m_TotalShapeCount = NTreeTemplate.CalculateTotalShapesCount((int)numericUpDownLevels.Value, (int)numericUpDownBranchItems.Value);
 			}
 			
 			
