@@ -34,6 +34,11 @@ namespace ZenlaRen.Standard
 					// Unhooking the old selector stops it from resizing this panel's new selector
 					// after it has been replaced.
 					m_ImageSelector.LayoutChanged -= new EventHandler( OnLaoyoutChanged );
+					if (m_ImageSelector != value)
+					{
+						this.Controls.Remove( m_ImageSelector );
+						m_ImageSelector.Dispose();
+					}
 				}
 
 				m_ImageSelector = value;
