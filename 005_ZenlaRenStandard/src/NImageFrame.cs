@@ -487,11 +487,9 @@ namespace ZenlaRen.Standard
 		{
 
 			NObjectForm objectEditor = new NObjectForm(true);
-			// The editor works on a shallow copy, so the value fields it edits leave this frame
-			// untouched until OK; nested objects such as Shadow, Border and FillEffect are the
-			// same instances, so edits made to them in the dialog can reach this frame even on
-			// Cancel.
-			objectEditor.m_ObjectIn = this.MemberwiseClone();
+			// The editor works on a copy made through Clone, so the fields it edits leave this
+			// frame untouched until OK.
+			objectEditor.m_ObjectIn = this.Clone();
 				
 			// Set window position
 			objectEditor.StartPosition = startPosition;
