@@ -171,9 +171,11 @@ namespace ZenlaRen.Standard
 			if (m_Parent == null)
 				return "";
 
-			// A parent that is not an NRebindableArrayList gives null here, and the LastIndexOf
-			// call below would then throw.
+			// A parent that is not an NRebindableArrayList gives null here, and then no
+			// description is returned.
 			NRebindableArrayList parent = m_Parent as NRebindableArrayList;
+			if (parent == null)
+				return "";
 
 			StringBuilder eventDescription = new StringBuilder();
 
