@@ -210,12 +210,19 @@ namespace ZenlaRen.UIControls.CommandBars
 			formatter.Binder = new StateBinder();
 			// If the data does not hold an NCommandBarState, this cast throws instead of returning
 			// false.
-			NCommandBarState state = (NCommandBarState) formatter.Deserialize (stream);
+			NCommandBarState state;
+			try
+			{
+				state = (NCommandBarState) formatter.Deserialize (stream);
+			}
+			finally
+			{
+				stream.Close();
+			}
 			if (state == null)
 			{
 				return false;
 			}
-			stream.Close();
 			
 			this.ResolveState (state);
 
