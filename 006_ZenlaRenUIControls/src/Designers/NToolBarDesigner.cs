@@ -243,9 +243,8 @@ namespace ZenlaRen.UIControls.Designers
 				}
 			}
 
-			// Any toolbar being removed, not only this one, clears this designer's buttons,
-			// because the check is on type alone.
-			if( e.Component is NToolBar )
+			// Only removing this designer's own toolbar clears its buttons.
+			if( e.Component == m_ToolBar )
 			{
 				if(m_ToolBar.Buttons != null && m_ToolBar.Buttons.Count > 0)
 				{
