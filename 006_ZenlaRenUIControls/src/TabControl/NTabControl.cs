@@ -536,9 +536,8 @@ namespace ZenlaRen.UIControls.TabControl
 		[Browsable(false)]
 		public NTabPage SelectedTab
 		{
-			// This throws when no tab is selected, since the selected tab field is used without a
-			// check.
-			get{return m_TabStrip.m_Strip.m_SelectedTab.m_TabPage;}
+			// This returns null when no tab is selected.
+			get{return m_TabStrip.m_Strip.m_SelectedTab == null ? null : m_TabStrip.m_Strip.m_SelectedTab.m_TabPage;}
 			set
 			{
 				// A page not in this control has no tab, so the selection stays as it was.
