@@ -446,9 +446,9 @@ namespace ZenlaRen.Standard
 		{
 			Utility.NObjectForm frmEditor = new Utility.NObjectForm(true);
 
-			// The dialog edits a shallow copy, so cancelling leaves this frame's value fields as
-			// they were; reference fields such as Border are still shared with the copy.
-			frmEditor.m_ObjectIn = MemberwiseClone();
+			// The dialog edits a copy made through Clone, so cancelling leaves this frame as it
+			// was.
+			frmEditor.m_ObjectIn = Clone();
 
 			frmEditor.StartPosition = startPosition;
 			frmEditor.Location = location;
