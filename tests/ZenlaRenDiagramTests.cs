@@ -46,7 +46,7 @@ namespace Wastecheck.Tests
 			return (float)Math.Sqrt((p.X - q.X) * (p.X - q.X) + (p.Y - q.Y) * (p.Y - q.Y));
 		}
 
-		#region Issue 5: export, save/load, undo/redo, tree layout
+		#region Export, save/load, undo/redo, tree layout
 
 		[Fact]
 		public void ImageExport_RendersTheShapesOfADocumentBuiltInCode()
@@ -172,7 +172,7 @@ namespace Wastecheck.Tests
 
 		#endregion
 
-		#region Issue 8: one test per job
+		#region Layouts, templates, routing, copying, z-order, formatting
 
 		[Fact]
 		public void ForceDirectedLayout_ConnectedNodesCloserThanUnconnectedWithoutOverlap()
