@@ -5,7 +5,7 @@ namespace ZenlaRen.Diagram
 	/// </summary>
 	public delegate void VisualObjectEventHandler(NDocument document, NVisualObjectEventArgs args);
 
-	// Handler prototypes for the document events whose argument classes are in NVisualObject.2.cs
+	// Handler prototypes for the document events whose argument classes are in NVisualObjectEventArgs.cs
 	public delegate void BeforeBoundsChangeEventHandler(NDocument document, NBeforeBoundsChangeEventArgs args);
 	public delegate void AfterBoundsChangeEventHandler(NDocument document, NAfterBoundsChangeEventArgs args);
 	public delegate void BeforeAttachConnectorEventHandler(NDocument document, NBeforeAttachConnectorEventArgs args);
