@@ -44,9 +44,9 @@ namespace Wastecheck.Tests
 			public DataTable OnGetTableContent(string name) { return null; }
 		}
 
-		private static SyberixReportProcessor Build(string template, IReportCallback callback)
+		private static SiberixReportProcessor Build(string template, IReportCallback callback)
 		{
-			SyberixReportProcessor p = new SyberixReportProcessor();
+			SiberixReportProcessor p = new SiberixReportProcessor();
 			p.Info.Title = "Abfallcheck";
 			p.Callback = callback;
 			p.BuildFromTemplate(new MemoryStream(Encoding.UTF8.GetBytes(template)));
@@ -54,7 +54,7 @@ namespace Wastecheck.Tests
 			return p;
 		}
 
-		private static string PdfText(SyberixReportProcessor p, out int images)
+		private static string PdfText(SiberixReportProcessor p, out int images)
 		{
 			MemoryStream ms = new MemoryStream();
 			p.Publish(ms, ReportFormat.PDF);
@@ -95,7 +95,7 @@ namespace Wastecheck.Tests
 		[Fact]
 		public void Publish_UnsupportedFormat_Throws()
 		{
-			SyberixReportProcessor p = Build(Template, new Callback());
+			SiberixReportProcessor p = Build(Template, new Callback());
 
 			Assert.Throws<ReportFormatNotSupportedException>(() => p.Publish(new MemoryStream(), ReportFormat.DOCX));
 		}
@@ -103,11 +103,11 @@ namespace Wastecheck.Tests
 		[Fact]
 		public void Xrep_LoadsAgainAndPublishesTheSame()
 		{
-			SyberixReportProcessor first = Build(Template, new Callback());
+			SiberixReportProcessor first = Build(Template, new Callback());
 			MemoryStream xrep = new MemoryStream();
 			first.Publish(xrep, ReportFormat.XREP);
 
-			SyberixReportProcessor second = Build(Encoding.UTF8.GetString(xrep.ToArray()), null);
+			SiberixReportProcessor second = Build(Encoding.UTF8.GetString(xrep.ToArray()), null);
 
 			int images1, images2;
 			Assert.Equal(PdfText(first, out images1), PdfText(second, out images2));

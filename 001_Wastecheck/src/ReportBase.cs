@@ -21,7 +21,7 @@ namespace Wastecheck {
         /// Creates a new report instance
         /// </summary>
         protected ReportBase(string name) {
-            this.m_reportProcessor = new SyberixReportProcessor();
+            this.m_reportProcessor = new SiberixReportProcessor();
             // A null or empty name becomes "Bericht", so m_Name is never empty.
             this.m_Name = string.IsNullOrEmpty(name) ? "Bericht" : name;
             this.Init();

@@ -1,4 +1,4 @@
-// Stand-in for the report engine's placeholder targets (groups, sites, canvases, images), written for SyberixReportProcessor.
+// Stand-in for the report engine's placeholder targets (groups, sites, canvases, images), written for SiberixReportProcessor.
 using System;
 using System.Globalization;
 using System.IO;

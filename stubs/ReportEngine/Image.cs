@@ -1,4 +1,4 @@
-// Stand-in for the report engine's image type (Siberix.Graphics.Image), written for SyberixReportProcessor.
+// Stand-in for the report engine's image type (Siberix.Graphics.Image), written for SiberixReportProcessor.
 using System.IO;
 
 namespace Siberix.Graphics

@@ -1,4 +1,4 @@
-// Stand-in for the report engine's layout (Siberix.Report), written for SyberixReportProcessor:
+// Stand-in for the report engine's layout (Siberix.Report), written for SiberixReportProcessor:
 // turns the filled template into pages of positioned text runs, rectangles, lines and images.
 using System;
 using System.Collections.Generic;

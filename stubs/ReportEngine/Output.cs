@@ -1,4 +1,4 @@
-// Stand-in for the report engine's publishers (Siberix.Report), written for SyberixReportProcessor:
+// Stand-in for the report engine's publishers (Siberix.Report), written for SiberixReportProcessor:
 // draws the laid-out pages into a PDF (PDFsharp) or an XPS package.
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Stand-in for the report engine (Siberix.Report.Report), written for SyberixReportProcessor:
+// Stand-in for the report engine (Siberix.Report.Report), written for SiberixReportProcessor:
 // loads an XML template, fills its placeholders through an ICallback, lays out the pages and
 // publishes them as PDF (PDFsharp) or XPS.
 //

@@ -1,4 +1,4 @@
-// Stand-in for the report engine's text types (Siberix.Report.Text), written for SyberixReportProcessor.
+// Stand-in for the report engine's text types (Siberix.Report.Text), written for SiberixReportProcessor.
 using System.Drawing;
 using System.Xml.Linq;
 

@@ -11,7 +11,7 @@ namespace Obrotro.Reporting
 	/// <summary>
 	/// The Siberix report processor.
 	/// </summary>
-	public sealed class SyberixReportProcessor:IReportProcessor
+	public sealed class SiberixReportProcessor:IReportProcessor
 	{
 		Siberix.Report.Report m_Report;
 		ReportInfo m_ReportInfo;
@@ -171,7 +171,7 @@ namespace Obrotro.Reporting
 		/// <summary>
 		/// Constructor. Initializes all needed subsystems.
 		/// </summary>
-		public SyberixReportProcessor()
+		public SiberixReportProcessor()
 		{
 			m_Report = new Siberix.Report.Report();
 			m_ReportInfo = new ReportInfo();
