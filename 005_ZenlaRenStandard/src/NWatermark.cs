@@ -157,7 +157,7 @@ namespace ZenlaRen.Standard
 
 			// This cast assumes the parent is the list of watermarks. Any other parent type makes
 			// it throw.
-			NRebindableArrayList arrWatermarks = (NRebindableArrayList)(object) m_Parent;
+			NRebindableArrayList arrWatermarks = (NRebindableArrayList) m_Parent;
 			StringBuilder szDescriptor = new StringBuilder();
 	  
 			szDescriptor.Append("<Watermark> <parameter value = \"");
@@ -180,8 +180,7 @@ namespace ZenlaRen.Standard
 		{
 			// The parent must be a rebindable list. Without a parent the list is null, and the
 			// LastIndexOf call further down throws.
-			NRebindableArrayList arrWatermarks = 
-				(NRebindableArrayList)(m_Parent as NRebindableArrayList);
+			NRebindableArrayList arrWatermarks = m_Parent as NRebindableArrayList;
 
 			objectDescription.m_Object = this;
 			objectDescription.m_nChartElement = ChartElement.ceWatermark;
