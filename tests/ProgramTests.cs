@@ -20,6 +20,10 @@ namespace Wastecheck.Tests
         {
             Directory.CreateDirectory(Folder);
             Environment.SetEnvironmentVariable("HOME", Folder);
+            // Mono reads the home folder once, at start, so the document path is pointed there too:
+            // the user's own document stays untouched.
+            typeof(DocumentSystem).GetField("m_docPath", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)
+                .SetValue(null, Path.Combine(Folder, Path.GetFileName(DocumentSystem.DocumentPath)));
         }
 
         internal static void Ensure()
