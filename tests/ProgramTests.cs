@@ -10,7 +10,7 @@ using Xunit;
 namespace Wastecheck.Tests
 {
     /// <summary>
-    /// The user document lives in a temporary HOME, set before the program first asks for it.
+    /// The user document lives in a temporary folder, set before the program first asks for it.
     /// </summary>
     internal static class TestHome
     {
@@ -19,9 +19,8 @@ namespace Wastecheck.Tests
         static TestHome()
         {
             Directory.CreateDirectory(Folder);
-            Environment.SetEnvironmentVariable("HOME", Folder);
-            // Mono reads the home folder once, at start, so the document path is pointed there too:
-            // the user's own document stays untouched.
+            // Mono reads the home folder once, at start, so setting HOME here would not move the
+            // document: its path is pointed into the folder, and the user's own document stays untouched.
             typeof(DocumentSystem).GetField("m_docPath", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)
                 .SetValue(null, Path.Combine(Folder, Path.GetFileName(DocumentSystem.DocumentPath)));
         }
