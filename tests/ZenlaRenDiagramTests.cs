@@ -3,6 +3,8 @@ using System.Collections;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
+using System.Runtime.Serialization;
+using System.Runtime.Serialization.Formatters.Binary;
 using Xunit;
 using ZenlaRen.Diagram;
 using ZenlaRen.Diagram.Format;
@@ -89,11 +91,26 @@ namespace Wastecheck.Tests
 				NLineLink link = (NLineLink)loaded.Links[0];
 				Assert.Equal("ab", link.Text);
 				Assert.Same(loaded.Nodes[1], link.GetToNode());
+
+				// a file that holds an object of a type no document is made of is refused before that object is made
+				using (FileStream stream = File.Create(file))
+					new BinaryFormatter().Serialize(stream, new NotADocumentPart());
+				Assert.False(NewDocument().State.LoadFromFile(file));
+				Assert.False(NotADocumentPart.Made);
 			}
 			finally
 			{
 				File.Delete(file);
 			}
+		}
+
+		[Serializable]
+		class NotADocumentPart : ISerializable
+		{
+			internal static bool Made;
+			public NotADocumentPart() { }
+			NotADocumentPart(SerializationInfo info, StreamingContext context) { Made = true; }
+			public void GetObjectData(SerializationInfo info, StreamingContext context) { }
 		}
 
 		[Fact]

@@ -717,7 +717,25 @@ namespace ZenlaRen.Diagram
 
 				string sQualifiedName = String.Format("{0}, {1}", typeName, assemblyName);
 				Type type = Type.GetType(sQualifiedName);
+
+				// Only the types a document is made of are read; any other type stops the load
+				// (a null here would let the formatter resolve the type itself).
+				if (type == null || !IsDocumentType(type))
+				{
+					throw new SerializationException("Unexpected type in document: " + typeName);
+				}
 				return type;
+			}
+
+			private static bool IsDocumentType(Type type)
+			{
+				while (type.IsArray)
+				{
+					type = type.GetElementType();
+				}
+				return type.Assembly == typeof(NSystem).Assembly || type.IsPrimitive || type.IsEnum ||
+					type == typeof(string) || type == typeof(Guid) || type == typeof(System.Collections.ArrayList) ||
+					type == typeof(Font) || (type.IsValueType && type.Assembly == typeof(Color).Assembly);
 			}
 		}
 
