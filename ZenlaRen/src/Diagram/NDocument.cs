@@ -1246,10 +1246,10 @@ namespace ZenlaRen.Diagram
             switch ( e.RulerChange )
             {
                 case RulerChange.RangeMaxPosition:
-                    rectNew = new RectangleF(rectClient.X, rectClient.X, e.CurrentPosition, rectClient.Height);
+                    rectNew = new RectangleF(rectClient.X, rectClient.Y, e.CurrentPosition, rectClient.Height);
                     break;
                 case RulerChange.RangeMinPosition:
-                    rectNew = new RectangleF(rectClient.X, rectClient.X, rectClient.Width, e.CurrentPosition );
+                    rectNew = new RectangleF(rectClient.X, rectClient.Y, rectClient.Width, e.CurrentPosition );
                     break;
                 default:
                     return;
