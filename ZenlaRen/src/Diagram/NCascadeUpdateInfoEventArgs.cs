@@ -8,7 +8,7 @@ namespace ZenlaRen.Diagram
 	/// </summary>
 	[EditorBrowsable(EditorBrowsableState.Never)]
 
-	internal class NCascadeUpdateInfo : EventArgs
+	internal class NCascadeUpdateInfoEventArgs : EventArgs
 	{
 		//determines if "private recurcive call" is to be made 
 		//while attempt to update externally is failed
@@ -17,7 +17,7 @@ namespace ZenlaRen.Diagram
 		/// <summary>
 		/// The flag is fixed at creation and is exposed as RecursiveCall.
 		/// </summary>
-		public NCascadeUpdateInfo(bool bInternal) : base()
+		public NCascadeUpdateInfoEventArgs(bool bInternal) : base()
 		{
 			m_Internal = bInternal;
 		}
